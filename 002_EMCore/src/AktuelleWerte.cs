@@ -1,0 +1,9 @@
+namespace EMCore
+{
+    public class AktuelleWerte
+    {
+        public void anzeigenSem16()
+        {
+        }
+    }
+}

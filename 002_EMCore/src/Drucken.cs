@@ -1,0 +1,9 @@
+namespace EMCore
+{
+	public class Drucken
+	{
+		public Drucken()
+		{
+		}
+	}
+}

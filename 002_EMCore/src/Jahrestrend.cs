@@ -1,0 +1,9 @@
+namespace EMCore
+{
+	public class Jahrestrend : Trendberechnung
+	{
+		public Jahrestrend()
+		{
+		}
+	}
+}

@@ -1,0 +1,94 @@
+using System;
+
+namespace EMCore
+{
+    /// <summary>
+    /// Dient für die Kostenrechung bei einem Lastgang
+    /// </summary>
+    public class KostenBerechnen : Rechner
+    {
+        //Attribute
+        private Lastgang last;
+
+        //Konstruktor
+        public KostenBerechnen(Lastgang last)
+        {
+            this.last = last;
+        }
+
+        //Methoden
+        /// <summary>
+        /// Berechnet die Kosten in einem Betrachtungszeitraum des Lastganges
+        /// </summary>
+        public double berechneKosten(double preis)
+        {
+            double kosten;
+
+            // Total cost of the whole profile; energy is in kWh, so preis is per kWh.
+            kosten = last.berechneteEnergie() * preis;
+
+            return kosten;
+        }
+
+
+        /// <summary>
+        /// Scales to an average hourly cost from the span first to last timestamp.
+        /// </summary>
+        public double berechneKostenStunde(double preis)
+        {
+            double kosten;
+            double stunden=1;
+            // With one timestamp the span is 0 hours, giving a division by zero (infinity or NaN);
+            // only an empty list falls back to 1 hour.
+            if(last.Timestamp.Count >0)
+                stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
+
+            kosten = last.berechneteEnergie() / stunden * preis;
+
+            return kosten;
+        }
+        public double berechneKostenTag(double preis)
+        {
+            double kosten;
+            double stunden = 1;
+            if (last.Timestamp.Count > 0)
+                stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
+ 
+            kosten = last.berechneteEnergie() / stunden * preis * 24;
+
+            return kosten;
+        }
+        public double berechneKostenMonat(double preis)
+        {
+            double kosten;
+            double stunden = 1;
+            if (last.Timestamp.Count > 0)
+                stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
+
+            // A month is taken as 30 days.
+            kosten = last.berechneteEnergie() / stunden * preis * 24 * 30;
+
+            return kosten;
+        }
+        public double berechneKostenJahr(double preis)
+        {
+            double kosten;
+            double stunden = 1;
+            if (last.Timestamp.Count > 0)
+                stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
+
+            // A year is taken as 365 days.
+            kosten = last.berechneteEnergie() / stunden * preis * 24 * 365;
+
+            return kosten;
+        }
+
+
+        //Getter + Setter
+        public Lastgang Last
+        {
+            get { return last; }
+            set { last = value; }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EMCore
+{
+	public class LastgangVolumen : Lastgang
+	{
+		public LastgangVolumen() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace EMCore
+{
+	public class Zeitraum
+	{
+		public Zeitraum()
+		{
+		}
+	}
+}

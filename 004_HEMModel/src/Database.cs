@@ -1,0 +1,547 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CommonClasses;
+using System.Data.SQLite;
+using System.IO;
+using System.Data;
+using System.Globalization;
+using MucProtocol;
+using System.Windows.Forms;
+
+namespace HEMModel
+{
+    /// <summary>
+    /// Stores profile slots in a single SQLite file under DatabasePath; every public method opens
+    /// the connection itself and closes it before returning, and reports failure as a short error
+    /// string, with an empty string meaning success.
+    /// </summary>
+    public class Database
+    {
+        //Variablen
+        SQLiteConnection connection = new SQLiteConnection();
+        /// <summary>
+        /// Must end with a backslash, because the file name is appended directly;
+        /// Model.setDatabasePath adds the trailing backslash.
+        /// </summary>
+        internal static string DatabasePath = "";
+
+        public Database()
+        {
+        }
+
+        private static void setParameters(SQLiteCommand command, string name, string profileName)
+        {
+            command.Parameters.Clear();
+            command.Parameters.AddWithValue("@name", name ?? "");
+            if (profileName != null)
+                command.Parameters.AddWithValue("@profileName", profileName);
+        }
+
+        //db als Datei
+        public string open()
+        {
+            Console.WriteLine(Application.StartupPath);
+
+            // Closes a connection left open so the connection string can be replaced before
+            // reopening.
+            if (connection.State == ConnectionState.Open)
+            {
+                connection.Close();
+            }
+            if (!Directory.Exists(DatabasePath))
+            {
+                return "DirectoryNotAvailable";
+            }
+            // With DatabasePath "C:\data\" this gives "Data Source=C:\data\database.db".
+            connection.ConnectionString = "Data Source=" + DatabasePath + "database.db";
+            try
+            {
+                connection.Open();
+            }
+            catch (SQLiteException)
+            {
+                return "InvalidDatabase";
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Returns "Yes" when the older lastgaenge table exists and its first name is not empty,
+        /// and "No" when the table is missing. When the table exists but its first name is empty,
+        /// the file is deleted and "No" is returned. Any open() error string is passed through
+        /// unchanged.
+        /// </summary>
+        public string isOldDatabase()
+        {
+            string error = open();
+            if (!error.Equals(""))
+                return error;
+            try
+            {
+                SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+                myDBCommand.CommandText = "Select name FROM lastgaenge ";
+                SQLiteDataReader myDBReader;
+
+                myDBReader = myDBCommand.ExecuteReader();
+                // GetValue is called without Read(); a missing lastgaenge table throws from
+                // ExecuteReader and ends in the SQLiteException branch, which returns "No".
+                string con = myDBReader.GetValue(0).ToString();
+
+                connection.Close();
+                connection.Dispose();
+                if (con.Equals(""))
+                {
+                    try
+                    {
+                        // The connection is disposed first so that the database file can be
+                        // deleted.
+                        File.Delete(DatabasePath + "database.db");
+                    }
+                    catch (DirectoryNotFoundException)
+                    {
+                        connection.Close();
+                        connection.Dispose();
+                        return "DirectoryNotAvailable";
+                    }
+                    catch (Exception)
+                    {
+                        connection.Close();
+                        connection.Dispose();
+                        return "OldDatabaseDeleteError";
+                    }
+                    return "No";
+                }
+                else
+                    return "Yes";
+            }
+            catch (SQLiteException)
+            {
+                connection.Close();
+                connection.Dispose();
+                return "No";
+            }
+        }
+
+        /// <summary>
+        /// Replaces every stored row of the slot's name with one row per profile. A null slot
+        /// returns "" without touching the database. An older layout is migrated before writing.
+        /// </summary>
+        public string save(ProfileSlot profileSlot)
+        {
+            SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+
+            if (profileSlot == null)
+                return "";
+
+            //Datenbank öffnen
+            string error = isOldDatabase();
+            if (error.Equals("Yes"))
+            {
+                error = convertOldDatabase();
+                if (!error.Equals(""))
+                    return error;
+            }
+            else if (!error.Equals("No"))
+            {
+                return error;
+            }
+            error = open();
+            if (!error.Equals(""))
+                return error;
+            try
+            {
+                // Each list is stored as one text column of "|"-separated values, so the columns
+                // are sized generously.
+                myDBCommand.CommandText = "CREATE TABLE IF NOT EXISTS profiles( Name VARCHAR(100), deviceType VARCHAR(4), profileName VARCHAR(100), medium VARCHAR(3), unit VARCHAR(3), profileIndex VARCHAR(3), meterValues VARCHAR(2000000), timestamps VARCHAR(2000000), partIndices VARCHAR(2000000));";
+                myDBCommand.ExecuteNonQuery();
+
+
+                // Deleting before inserting lets re-saving under the same name overwrite the old
+                // data instead of duplicating it.
+                myDBCommand.CommandText = "DELETE FROM profiles WHERE name = @name";
+                setParameters(myDBCommand, profileSlot.Name, null);
+                myDBCommand.ExecuteNonQuery();
+
+                for (int j = 0; j < profileSlot.Profiles.Count; j++)
+                {
+                    Profile profile = profileSlot.Profiles[j];
+                    // The current culture's decimal separator is replaced with "." so the stored
+                    // text does not depend on locale; for example 1,5 under a German culture is
+                    // stored as "1.5". load reverses this substitution.
+                    string meterValues = string.Join("|", profile.Values.ConvertAll<string>(delegate(double i) { return i.ToString().Replace(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator, "."); }).ToArray());
+                    string timestamps = string.Join("|", profile.Timestamps.ConvertAll<string>(delegate(long i) { return i.ToString(); }).ToArray());
+                    string partIndizes = string.Join("|", profile.PartIndices.ConvertAll<string>(delegate(uint i) { return i.ToString(); }).ToArray());
+                    myDBCommand.CommandText = "INSERT INTO profiles VALUES (@name, @deviceType, @profileName, @medium, @unit, @profileIndex, @meterValues, @timestamps, @partIndices);";
+                    setParameters(myDBCommand, profileSlot.Name, profile.ProfileName ?? "");
+                    myDBCommand.Parameters.AddWithValue("@deviceType", profileSlot.DeviceType ?? "");
+                    myDBCommand.Parameters.AddWithValue("@medium", profile.Medium.ToString());
+                    myDBCommand.Parameters.AddWithValue("@unit", profile.Unit.Number.ToString());
+                    myDBCommand.Parameters.AddWithValue("@profileIndex", profile.ProfileIndex.ToString());
+                    myDBCommand.Parameters.AddWithValue("@meterValues", meterValues);
+                    myDBCommand.Parameters.AddWithValue("@timestamps", timestamps);
+                    myDBCommand.Parameters.AddWithValue("@partIndices", partIndizes);
+                    myDBCommand.ExecuteNonQuery();
+                }
+            }
+            catch
+            {
+                return "DatabaseWriteError";
+            }
+            finally
+            {
+                connection.Close();
+                myDBCommand.Dispose();
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Removes every profile row stored under the given slot name; a null name is bound as an
+        /// empty string.
+        /// </summary>
+        public string delete(string profileName)
+        {
+            string error = open();
+            if (!error.Equals(""))
+                return error;
+
+            SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+
+            try
+            {
+                myDBCommand.CommandText = "DELETE FROM profiles WHERE name = @name";
+                setParameters(myDBCommand, profileName, null);
+                myDBCommand.ExecuteNonQuery();
+
+                myDBCommand.Dispose();
+            }
+            catch (Exception)
+            {
+                return "DatabaseWriteError";
+            }
+            finally
+            {
+                connection.Close();
+                myDBCommand.Dispose();
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Reads every slot from the older lastgaenge table, deletes the database file, then saves
+        /// each slot in the new layout. If the first read fails it returns "" without converting
+        /// anything. If a later save fails, the data already read is lost, because the old file has
+        /// been deleted by then.
+        /// </summary>
+        public string convertOldDatabase()
+        {
+            List<ProfileSlot> profileSlots = new List<ProfileSlot>();
+            string error = open();
+            if (!error.Equals(""))
+                return error;
+
+            SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+            List<string> names = new List<string>();
+            try
+            {
+                myDBCommand.CommandText = "Select name FROM lastgaenge;";
+                SQLiteDataReader myDBReader2;
+
+                myDBReader2 = myDBCommand.ExecuteReader();
+
+                while (myDBReader2.Read())
+                {
+                    if (!myDBReader2.GetValue(0).ToString().Equals(""))
+                        names.Add(myDBReader2.GetValue(0).ToString());
+                }
+            }
+            catch (Exception)
+            {
+                return "";
+            }
+            finally
+            {
+                connection.Close();
+                connection.Dispose();
+            }
+
+            for (int i = 0; i < names.Count; i++)
+            {
+                // A slot that fails to load is added as null, and save skips null slots.
+                profileSlots.Add(loadFromOldDatabase(names[i]));
+            }
+
+            try
+            {
+                // The file must be deleted before saving, otherwise save would call isOldDatabase
+                // again, get "Yes" and recurse back into this conversion.
+                File.Delete(DatabasePath + "database.db");
+            }
+            catch (DirectoryNotFoundException)
+            {
+                return "DirectoryNotAvailable";
+            }
+            catch (Exception)
+            {
+                return "OldDatabaseDeleteError";
+            }
+            for (int i = 0; i < profileSlots.Count; i++)
+            {
+                error = save(profileSlots[i]);
+                if (!error.Equals(""))
+                    return error;
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Returns the distinct, non-empty slot names; an older database is converted first. Read
+        /// errors are swallowed and leave a partial list together with an "" result.
+        /// </summary>
+        public string getProfileList(out List<string> profileList)
+        {
+            profileList = new List<string>();
+            SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+            try
+            {
+                string oldDatabase = isOldDatabase();
+                switch (oldDatabase)
+                {
+                    case "Yes":
+                        {
+                            string error = convertOldDatabase();
+                            if (!error.Equals(""))
+                                return error;
+                            break;
+                        }
+                    case "No": break;
+                    default: return oldDatabase;
+                }
+                string error2 = open();
+                if (!error2.Equals(""))
+                    return error2;
+                myDBCommand.CommandText = "Select name FROM profiles ";
+                SQLiteDataReader myDBReader2;
+
+                myDBReader2 = myDBCommand.ExecuteReader();
+                Console.WriteLine("\n\n DB-Namen: " + myDBReader2.HasRows);
+                while (myDBReader2.Read())
+                {
+                    if (!myDBReader2.GetValue(0).ToString().Equals(""))
+                    {
+                        string insert = myDBReader2.GetValue(0).ToString();
+                        // Each profile in a slot has its own row, so the name repeats and
+                        // duplicates are skipped here.
+                        if (!profileList.Contains(insert))
+                            profileList.Add(insert);
+                    }
+                }
+
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                this.connection.Close();
+                myDBCommand.Dispose();
+            }
+            return "";
+        }
+
+        //alte Datenbank laden
+        public ProfileSlot loadFromOldDatabase(String saveName)
+        {
+            ProfileSlot profileSlot = null;
+
+            List<uint> partIndizesList;
+
+            try
+            {
+                open();
+                SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+                myDBCommand.CommandText = "SELECT zeiten FROM lastgaenge where name = @name;";
+                setParameters(myDBCommand, saveName, null);
+                SQLiteDataReader myDBReader;
+                myDBReader = myDBCommand.ExecuteReader();
+                // Like isOldDatabase, this reads the value without calling Read().
+                string timestamps = myDBReader.GetValue(0).ToString();
+                List<long> timestampWild = new List<string>(timestamps.Split(new char[] { '|' })).ConvertAll<long>(delegate(string i) { return long.Parse(i); });
+                List<long> timestamps2 = new List<long>();
+                myDBCommand.Dispose();
+
+                //Werte laden
+                myDBCommand.CommandText = "SELECT werte FROM lastgaenge where name = @name;";
+                setParameters(myDBCommand, saveName, null);
+                myDBReader = myDBCommand.ExecuteReader();
+                string meterValues = myDBReader.GetValue(0).ToString();
+                List<double> meterValueWild = new List<string>(meterValues.Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
+                List<double> meterValues2 = new List<double>();
+
+                //alte Datenbank unsortiert = sortierung von alt nach neu
+
+                long actualTimestamp = 0;
+                for (int i = 0; i < timestampWild.Count; i++)
+                {
+                    actualTimestamp = timestampWild[i];
+                    double actualValue = meterValueWild[i];
+                    if (timestamps2.Count == 0 || actualTimestamp > timestamps2[timestamps2.Count - 1])
+                    {
+                        timestamps2.Add(actualTimestamp);
+                        meterValues2.Add(actualValue);
+                    }
+                    else if (actualTimestamp < timestamps2[0])
+                    {
+                        timestamps2.Insert(0, actualTimestamp);
+                        meterValues2.Insert(0, actualValue);
+
+                    }
+                    else if (actualTimestamp < timestamps2[timestamps2.Count - 1])
+                    {
+                        for (int j = timestamps2.Count - 1; j >= 0; j--)
+                        {
+                            if (actualTimestamp > timestamps2[j])
+                            {
+                                timestamps2.Insert(j + 1, actualTimestamp);
+                                meterValues2.Insert(j + 1, actualValue);
+                                break;
+                            }
+                            else if (actualTimestamp == timestamps2[j])
+                                break;
+                        }
+                    }
+                }
+
+                partIndizesList = new List<uint>();
+                myDBCommand.Dispose();
+
+                //Zählertyp
+                myDBCommand.CommandText = "SELECT typ FROM lastgaenge where name = @name;";
+                setParameters(myDBCommand, saveName, null);
+                myDBReader = myDBCommand.ExecuteReader();
+                string meterTyp = myDBReader.GetValue(0).ToString();
+                // Only the first three characters of typ decide the device type; a typ shorter
+                // than three characters throws, which makes this slot null.
+                if (meterTyp.Substring(0, 3).Equals("MUC"))
+                    profileSlot = new ProfileSlot("MUC", saveName);
+                else if (meterTyp.Substring(0, 3).Equals("SEM"))
+                    profileSlot = new ProfileSlot("SEM", saveName);
+                else
+                    profileSlot = new ProfileSlot("NONE", saveName);
+
+                Profile profile = new Profile(new UnitDlms(0x1B), 1, 0, MucUtilities.getMediumFromObis("1"), meterValues2, timestamps2, partIndizesList);
+                profileSlot.addProfile(profile);
+            }
+            catch (Exception)
+            {
+                profileSlot = null;
+            }
+            finally
+            {
+                connection.Close();
+                connection.Dispose();
+            }
+            return profileSlot;
+        }
+
+        /// <summary>
+        /// Rebuilds a slot from its rows, one profile per distinct profileName. Exceptions are
+        /// swallowed, so the result can be a partly filled slot, or null if the device type could
+        /// not be read.
+        /// </summary>
+        public ProfileSlot load(String saveName)
+        {
+            ProfileSlot profileSlot = null;
+
+            try
+            {
+                open();
+                SQLiteCommand myDBCommand = new SQLiteCommand(connection);
+                myDBCommand.CommandText = "SELECT deviceType FROM profiles where name = @name;";
+                setParameters(myDBCommand, saveName, null);
+                SQLiteDataReader myDBReader = myDBCommand.ExecuteReader();
+
+                myDBCommand.Dispose();
+
+                profileSlot = new ProfileSlot(myDBReader.GetValue(0).ToString(), saveName);
+
+                myDBCommand.CommandText = "SELECT profileName FROM profiles where name = @name;";
+                setParameters(myDBCommand, saveName, null);
+                myDBReader = myDBCommand.ExecuteReader();
+
+                List<string> profileNames = new List<string>();
+                while (myDBReader.Read())
+                {
+                    profileNames.Add(myDBReader.GetValue(0).ToString());
+                }
+                myDBCommand.Dispose();
+
+                for (int i = 0; i < profileNames.Count; i++)
+                {
+                    string profileName = profileNames[i];
+                    //Bereich laden
+                    if (!profileSlot.existsProfile(profileName))
+                    {
+                        myDBCommand.CommandText = "SELECT unit FROM profiles WHERE name = @name AND profileName = @profileName;";
+                        setParameters(myDBCommand, saveName, profileName);
+                        myDBReader = myDBCommand.ExecuteReader();
+                        myDBCommand.Dispose();
+                        UnitDlms unitDlms = new UnitDlms(byte.Parse(myDBReader.GetValue(0).ToString()));
+
+                        myDBCommand.CommandText = "SELECT medium FROM profiles WHERE name = @name AND profileName = @profileName;";
+                        setParameters(myDBCommand, saveName, profileName);
+                        myDBReader = myDBCommand.ExecuteReader();
+                        myDBCommand.Dispose();
+                        byte medium = byte.Parse(myDBReader.GetValue(0).ToString());
+
+                        myDBCommand.CommandText = "SELECT profileIndex FROM profiles WHERE name = @name AND profileName = @profileName;";
+                        setParameters(myDBCommand, saveName, profileName);
+                        myDBReader = myDBCommand.ExecuteReader();
+                        myDBCommand.Dispose();
+                        byte profileIndex = byte.Parse(myDBReader.GetValue(0).ToString());
+
+                        myDBCommand.CommandText = "SELECT meterValues FROM profiles WHERE name = @name AND profileName = @profileName;";
+                        setParameters(myDBCommand, saveName, profileName);
+                        myDBReader = myDBCommand.ExecuteReader();
+                        myDBCommand.Dispose();
+                        List<double> meterValues2 = new List<string>(myDBReader.GetValue(0).ToString().Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
+
+                        //Zeiten laden
+                        myDBCommand.CommandText = "SELECT timestamps FROM profiles WHERE name = @name AND profileName = @profileName;";
+                        setParameters(myDBCommand, saveName, profileName);
+                        myDBReader = myDBCommand.ExecuteReader();
+                        myDBCommand.Dispose();
+                        string time = myDBReader.GetValue(0).ToString();
+                        List<long> timestamps2 = new List<string>(time.Split(new char[] { '|' })).ConvertAll<long>(delegate(string i) { return long.Parse(i); });
+
+                        //Partisionen Laden
+                        myDBCommand.CommandText = "SELECT partIndices FROM profiles WHERE name = @name AND profileName = @profileName;";
+                        setParameters(myDBCommand, saveName, profileName);
+                        myDBReader = myDBCommand.ExecuteReader();
+                        myDBCommand.Dispose();
+                        string part = myDBReader.GetValue(0).ToString();
+                        List<uint> partIndizesList;
+                        // An empty partIndices column means the profile has no part markers;
+                        // splitting "" would give one empty string, which uint.Parse rejects.
+                        if (!part.Equals(""))
+                        {
+                            partIndizesList = new List<string>(part.Split(new char[] { '|' })).ConvertAll<uint>(delegate(string i) { return uint.Parse(i); });
+
+                        }
+                        else
+                            partIndizesList = new List<uint>();
+                        profileSlot.addProfile(new Profile(unitDlms, medium, profileIndex, profileName, meterValues2, timestamps2, partIndizesList));
+                    }
+                }
+            }
+            catch (Exception) { }
+            finally
+            {
+                connection.Close();
+                connection.Dispose();
+            }
+            return profileSlot;
+        }
+    }
+}
