@@ -1,0 +1,34 @@
+using System;
+using HEMController;
+using HEMModel;
+using Xunit;
+
+namespace EnergyMonitor.Tests
+{
+    /// <summary>Job 6: add, subtract, append, cut and shift slots through Controller.profileProcess.</summary>
+    public class ProcessingTests
+    {
+        static readonly DateTime Start = new DateTime(2024, 3, 1, 0, 0, 0);
+
+        static ProfileData Process(Model model, int operation, int slot1, int slot2, DateTime from, DateTime to, int target)
+        {
+            RecordingView view = new RecordingView();
+            model.registerProfileView(view);
+            new Controller().profileProcess(operation, slot1, slot2, 0, 0, from, to, view, model, target);
+            view.Wait();
+            return model.getProfileData();
+        }
+
+        [Fact]
+        public void AddingTwoSlotsSumsTheirValuesIntoTheTargetSlot()
+        {
+            Model model = new Model();
+            model.getProfileData().ProfileSlots[0] = Profiles.Slot("a", Profiles.Power(Start, 10, 20, 30));
+            model.getProfileData().ProfileSlots[1] = Profiles.Slot("b", Profiles.Power(Start, 1, 2, 3));
+
+            ProfileData data = Process(model, 0, 0, 1, DateTime.MinValue, DateTime.MinValue, 2);
+
+            Assert.Equal(new double[] { 22, 33 }, data.ProfileSlots[2].Profiles[0].Values.GetRange(1, 2));
+        }
+    }
+}
