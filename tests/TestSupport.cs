@@ -6,6 +6,9 @@ using HEMController;
 using HEMModel;
 using MucProtocol;
 
+// Simulated devices (environment variable, TCP port 49196) are shared by the whole process.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace EnergyMonitor.Tests
 {
     /// <summary>
