@@ -121,7 +121,7 @@ namespace EnergyMonitoringApp
                     ivm.databaseDeleteProfile(dbName);
 
                     List<string> dbItems = null;
-                    string db = ivm.databaseProfileList(ref dbItems); 
+                    string db = ivm.databaseProfileList(out dbItems); 
                     // The list is refreshed only when the query returns an empty message.
                     // Otherwise the old entries remain shown.
                     if (db == "")

@@ -6,6 +6,7 @@ using System.Drawing;
 
 using System.Windows.Forms;
 using ZedGraph;
+using Label = System.Windows.Forms.Label;
 using CommonClasses;
 using HEMModel;
 using System.Drawing.Drawing2D;

@@ -99,9 +99,9 @@ namespace EnergyMonitoringApp
 
             HEMModel.IViewToModel viewToModel = (HEMModel.IViewToModel)Program.getModel();
             List<string> dbInhalt = null;
-            // dbInhalt is filled through ref. Any non-empty error string aborts construction with
+            // dbInhalt is filled through out. Any non-empty error string aborts construction with
             // an exception, so the form is never shown.
-            string error = viewToModel.databaseProfileList(ref dbInhalt);
+            string error = viewToModel.databaseProfileList(out dbInhalt);
             
             if (error != "")
             {

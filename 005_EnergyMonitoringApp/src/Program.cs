@@ -37,7 +37,7 @@ namespace EnergyMonitoringApp
             return controller;
         }
 
-        public static IToModel getModel()
+        public static IViewToModel getModel()
         {
             return model;
         }
