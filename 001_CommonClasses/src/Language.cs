@@ -37,18 +37,18 @@ namespace CommonClasses
 
 		public static String getLicenseText()
 		{
-			String code = Path.GetDirectoryName((Assembly.GetExecutingAssembly().CodeBase));
-			// Substring(6) strips the "file:/" prefix of the CodeBase URI. The English licence
+			String code = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+			// LocalPath turns the CodeBase URI into the folder's file path. The English licence
 			// file is opened first and stays the choice if no language matches.
-			StreamReader sr = new StreamReader(code.Substring(6) + "\\license_English.txt", Encoding.Default);
+			StreamReader sr = new StreamReader(Path.Combine(code, "license_English.txt"), Encoding.Default);
 			Thread t = Thread.CurrentThread;
 			String currentLanguage = currentUICulture.Name.Substring(0, 2);
 			if (currentLanguage.Equals("de"))
-				sr = new StreamReader(code.Substring(6) + "\\license_German.txt", Encoding.Default);
+				sr = new StreamReader(Path.Combine(code, "license_German.txt"), Encoding.Default);
 			else if (currentLanguage.Equals("en"))
-				sr = new StreamReader(code.Substring(6) + "\\license_English.txt", Encoding.Default);
+				sr = new StreamReader(Path.Combine(code, "license_English.txt"), Encoding.Default);
 			else if (currentLanguage.Equals("fr"))
-				sr = new StreamReader(code.Substring(6) + "\\license_French.txt", Encoding.Default);
+				sr = new StreamReader(Path.Combine(code, "license_French.txt"), Encoding.Default);
 
 
 			String license = sr.ReadToEnd();
