@@ -38,6 +38,19 @@ namespace HEMModel
                 command.Parameters.AddWithValue("@profileName", profileName);
         }
 
+        /// <summary>
+        /// Returns the first column of the first row and closes the reader, so the file is not left
+        /// locked; throws when there is no row.
+        /// </summary>
+        private static string firstValue(SQLiteDataReader reader)
+        {
+            using (reader)
+            {
+                reader.Read();
+                return reader.GetValue(0).ToString();
+            }
+        }
+
         //db als Datei
         public string open()
         {
@@ -84,30 +97,28 @@ namespace HEMModel
                 SQLiteDataReader myDBReader;
 
                 myDBReader = myDBCommand.ExecuteReader();
-                // GetValue is called without Read(); a missing lastgaenge table throws from
-                // ExecuteReader and ends in the SQLiteException branch, which returns "No".
-                string con = myDBReader.GetValue(0).ToString();
+                // A missing lastgaenge table throws from ExecuteReader and ends in the
+                // SQLiteException branch, which returns "No"; an empty table counts as an empty name.
+                string con = myDBReader.Read() ? myDBReader.GetValue(0).ToString() : "";
+                myDBReader.Close();
 
                 connection.Close();
-                connection.Dispose();
                 if (con.Equals(""))
                 {
                     try
                     {
-                        // The connection is disposed first so that the database file can be
-                        // deleted.
+                        // The reader and the connection are closed first so that the database
+                        // file can be deleted.
                         File.Delete(DatabasePath + "database.db");
                     }
                     catch (DirectoryNotFoundException)
                     {
                         connection.Close();
-                        connection.Dispose();
                         return "DirectoryNotAvailable";
                     }
                     catch (Exception)
                     {
                         connection.Close();
-                        connection.Dispose();
                         return "OldDatabaseDeleteError";
                     }
                     return "No";
@@ -118,7 +129,6 @@ namespace HEMModel
             catch (SQLiteException)
             {
                 connection.Close();
-                connection.Dispose();
                 return "No";
             }
         }
@@ -255,6 +265,7 @@ namespace HEMModel
                     if (!myDBReader2.GetValue(0).ToString().Equals(""))
                         names.Add(myDBReader2.GetValue(0).ToString());
                 }
+                myDBReader2.Close();
             }
             catch (Exception)
             {
@@ -263,7 +274,6 @@ namespace HEMModel
             finally
             {
                 connection.Close();
-                connection.Dispose();
             }
 
             for (int i = 0; i < names.Count; i++)
@@ -337,6 +347,7 @@ namespace HEMModel
                             profileList.Add(insert);
                     }
                 }
+                myDBReader2.Close();
 
             }
             catch (Exception)
@@ -365,17 +376,15 @@ namespace HEMModel
                 setParameters(myDBCommand, saveName, null);
                 SQLiteDataReader myDBReader;
                 myDBReader = myDBCommand.ExecuteReader();
-                // Like isOldDatabase, this reads the value without calling Read().
-                string timestamps = myDBReader.GetValue(0).ToString();
+                string timestamps = firstValue(myDBReader);
                 List<long> timestampWild = new List<string>(timestamps.Split(new char[] { '|' })).ConvertAll<long>(delegate(string i) { return long.Parse(i); });
                 List<long> timestamps2 = new List<long>();
-                myDBCommand.Dispose();
 
                 //Werte laden
                 myDBCommand.CommandText = "SELECT werte FROM lastgaenge where name = @name;";
                 setParameters(myDBCommand, saveName, null);
                 myDBReader = myDBCommand.ExecuteReader();
-                string meterValues = myDBReader.GetValue(0).ToString();
+                string meterValues = firstValue(myDBReader);
                 List<double> meterValueWild = new List<string>(meterValues.Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
                 List<double> meterValues2 = new List<double>();
 
@@ -414,13 +423,12 @@ namespace HEMModel
                 }
 
                 partIndizesList = new List<uint>();
-                myDBCommand.Dispose();
 
                 //Zählertyp
                 myDBCommand.CommandText = "SELECT typ FROM lastgaenge where name = @name;";
                 setParameters(myDBCommand, saveName, null);
                 myDBReader = myDBCommand.ExecuteReader();
-                string meterTyp = myDBReader.GetValue(0).ToString();
+                string meterTyp = firstValue(myDBReader);
                 // Only the first three characters of typ decide the device type; a typ shorter
                 // than three characters throws, which makes this slot null.
                 if (meterTyp.Substring(0, 3).Equals("MUC"))
@@ -440,7 +448,6 @@ namespace HEMModel
             finally
             {
                 connection.Close();
-                connection.Dispose();
             }
             return profileSlot;
         }
@@ -462,9 +469,7 @@ namespace HEMModel
                 setParameters(myDBCommand, saveName, null);
                 SQLiteDataReader myDBReader = myDBCommand.ExecuteReader();
 
-                myDBCommand.Dispose();
-
-                profileSlot = new ProfileSlot(myDBReader.GetValue(0).ToString(), saveName);
+                profileSlot = new ProfileSlot(firstValue(myDBReader), saveName);
 
                 myDBCommand.CommandText = "SELECT profileName FROM profiles where name = @name;";
                 setParameters(myDBCommand, saveName, null);
@@ -475,7 +480,7 @@ namespace HEMModel
                 {
                     profileNames.Add(myDBReader.GetValue(0).ToString());
                 }
-                myDBCommand.Dispose();
+                myDBReader.Close();
 
                 for (int i = 0; i < profileNames.Count; i++)
                 {
@@ -486,41 +491,35 @@ namespace HEMModel
                         myDBCommand.CommandText = "SELECT unit FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        myDBCommand.Dispose();
-                        UnitDlms unitDlms = new UnitDlms(byte.Parse(myDBReader.GetValue(0).ToString()));
+                        UnitDlms unitDlms = new UnitDlms(byte.Parse(firstValue(myDBReader)));
 
                         myDBCommand.CommandText = "SELECT medium FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        myDBCommand.Dispose();
-                        byte medium = byte.Parse(myDBReader.GetValue(0).ToString());
+                        byte medium = byte.Parse(firstValue(myDBReader));
 
                         myDBCommand.CommandText = "SELECT profileIndex FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        myDBCommand.Dispose();
-                        byte profileIndex = byte.Parse(myDBReader.GetValue(0).ToString());
+                        byte profileIndex = byte.Parse(firstValue(myDBReader));
 
                         myDBCommand.CommandText = "SELECT meterValues FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        myDBCommand.Dispose();
-                        List<double> meterValues2 = new List<string>(myDBReader.GetValue(0).ToString().Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
+                        List<double> meterValues2 = new List<string>(firstValue(myDBReader).Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
 
                         //Zeiten laden
                         myDBCommand.CommandText = "SELECT timestamps FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        myDBCommand.Dispose();
-                        string time = myDBReader.GetValue(0).ToString();
+                        string time = firstValue(myDBReader);
                         List<long> timestamps2 = new List<string>(time.Split(new char[] { '|' })).ConvertAll<long>(delegate(string i) { return long.Parse(i); });
 
                         //Partisionen Laden
                         myDBCommand.CommandText = "SELECT partIndices FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        myDBCommand.Dispose();
-                        string part = myDBReader.GetValue(0).ToString();
+                        string part = firstValue(myDBReader);
                         List<uint> partIndizesList;
                         // An empty partIndices column means the profile has no part markers;
                         // splitting "" would give one empty string, which uint.Parse rejects.
