@@ -1,4 +1,5 @@
 using System;
+using EnergyMonitoringApp;
 using HEMController;
 using HEMModel;
 using Xunit;
@@ -29,6 +30,35 @@ namespace EnergyMonitor.Tests
             ProfileData data = Process(model, 0, 0, 1, DateTime.MinValue, DateTime.MinValue, 2);
 
             Assert.Equal(new double[] { 22, 33 }, data.ProfileSlots[2].Profiles[0].Values.GetRange(1, 2));
+        }
+
+        [Fact]
+        public void CuttingTheRedSlotBetweenTheTimesTheWindowShowsKeepsEverySample()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                double[] values = new double[12];
+                window.Fill(1, Profiles.Slot("red", Profiles.Power(Start, values)));
+                ProfileInfos infos = window.Field<ProfileInfos>(window.Find<GraphenBedienleiste>("graphenBedienleiste"), "profileInfos");
+
+                ProfileData data = Process(window.Model, 3, 1, 1, infos.startTimes[1], infos.endTimes[1], 1);
+
+                Assert.Equal(12, data.ProfileSlots[1].Profiles[0].Timestamps.Count);
+            }
+        }
+
+        [Fact]
+        public void CutKeepsTheSamplesBetweenTheDatesAndRebasesThePartMarkers()
+        {
+            Model model = new Model();
+            Profile profile = Profiles.Power(Start, 1, 2, 3, 4, 5, 6);
+            profile.PartIndices.Add(3);
+            model.getProfileData().ProfileSlots[0] = Profiles.Slot("a", profile);
+
+            ProfileData data = Process(model, 3, 0, 0, Start.AddMinutes(15).ToLocalTime(), Start.AddMinutes(60).ToLocalTime(), 0);
+
+            Assert.Equal(new double[] { 2, 3, 4, 5 }, data.ProfileSlots[0].Profiles[0].Values);
+            Assert.Equal(new uint[] { 2 }, data.ProfileSlots[0].Profiles[0].PartIndices);
         }
     }
 }

@@ -35,8 +35,15 @@ namespace EnergyMonitor.Tests
 
         public void Wait()
         {
-            if (!Done.WaitOne(TimeSpan.FromSeconds(60)))
-                throw new TimeoutException("no answer from the controller");
+            // With a window open, the window's views Invoke onto this thread: keep its messages going.
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!Done.WaitOne(System.Windows.Forms.Application.OpenForms.Count > 0 ? 10 : 1000))
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("no answer from the controller");
+                if (System.Windows.Forms.Application.OpenForms.Count > 0)
+                    System.Windows.Forms.Application.DoEvents();
+            }
         }
     }
 

@@ -221,8 +221,8 @@ namespace EnergyMonitoringApp
                 profileInfos.profileExists[1] = true;
                 profileInfos.selectedIndices[1] = comboBoxRed.SelectedIndex;
 
-                profileInfos.startTimes[1] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[0]);
-                profileInfos.endTimes[1] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[currentProfile.Timestamps.Count - 1]);
+                profileInfos.startTimes[1] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[0]).ToLocalTime();
+                profileInfos.endTimes[1] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[currentProfile.Timestamps.Count - 1]).ToLocalTime();
                 profileInfos.units[1] = currentProfile.Unit;
             }
             else
@@ -258,8 +258,8 @@ namespace EnergyMonitoringApp
                 profileInfos.profileExists[2] = true;
                 profileInfos.selectedIndices[2] = comboBoxGreen.SelectedIndex;
 
-                profileInfos.startTimes[2] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[0]);
-                profileInfos.endTimes[2] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[currentProfile.Timestamps.Count - 1]);
+                profileInfos.startTimes[2] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[0]).ToLocalTime();
+                profileInfos.endTimes[2] = new DateTime(1970, 1, 1).AddSeconds(currentProfile.Timestamps[currentProfile.Timestamps.Count - 1]).ToLocalTime();
                 profileInfos.units[2] = currentProfile.Unit;
             }
             else

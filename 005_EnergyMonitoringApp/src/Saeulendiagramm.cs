@@ -110,7 +110,7 @@ namespace EnergyMonitoringApp
             myPane.XAxis.Title.Text = "Zeit ";
             myPane.YAxis.Title.Text = "Leistung (W)";
 
-            for (int i = 1; i < list1.Count; i++)
+            for (int i = 0; i < list1.Count; i++)
             {
                 if (list1[i] >= 0)
                 {
@@ -197,7 +197,7 @@ namespace EnergyMonitoringApp
             {
                 pList3.Clear();
             }
-            for (int i = 1; i < list1.Count - 1; i++)
+            for (int i = 0; i < list1.Count; i++)
             {
                 if (list1[i] >= 0)
                 {
