@@ -52,7 +52,6 @@ namespace EnergyMonitoringApp
             // 
             // buttonOk
             // 
-            this.buttonOk.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.buttonOk.Enabled = false;
             this.buttonOk.Location = new System.Drawing.Point(59, 277);
             this.buttonOk.Name = "buttonOk";
@@ -115,7 +114,6 @@ namespace EnergyMonitoringApp
             this.AcceptButton = this.buttonOk;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.buttonOk;
             this.ClientSize = new System.Drawing.Size(307, 316);
             this.Controls.Add(this.buttonAbbrechen);
             this.Controls.Add(this.buttonOk);
