@@ -80,6 +80,7 @@ namespace EnergyMonitoringApp
             // 
             // datenbankOptions1
             // 
+            this.datenbankOptions1.AutoSize = true;
             this.datenbankOptions1.Daten = null;
             this.datenbankOptions1.LgNr = 0;
             this.datenbankOptions1.Location = new System.Drawing.Point(12, 65);
@@ -89,6 +90,7 @@ namespace EnergyMonitoringApp
             // 
             // benutzerdefOptions1
             // 
+            this.benutzerdefOptions1.AutoSize = true;
             this.benutzerdefOptions1.ChosenLastgang = 0;
             this.benutzerdefOptions1.Lg1 = 0;
             this.benutzerdefOptions1.Lg2 = 1;
