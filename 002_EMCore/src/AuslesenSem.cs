@@ -319,7 +319,7 @@ namespace EMCore
 
                 int abortCount = 0;
                 // Waits up to 41 × 200 ms (about 8 s) for SemCleanClosed before opening the port.
-                // Any other code that uses the device must set it once the port is free.
+                // disconnect sets it once the port is free.
                 while (!SemCleanClosed)
                 {
                     Thread.Sleep(200);
@@ -1507,6 +1507,7 @@ namespace EMCore
             // forces the next continuousReadout pass to search for devices again.
             sem.Close();
             semConnected = false;
+            SemCleanClosed = true;
 
             Console.WriteLine(" VERBINDUNG GESCHLOSSEN: ");
         }
@@ -1694,9 +1695,7 @@ namespace EMCore
         /// </summary>
         public double string2double(string zahl)
         {
-            int kommapos = 0;
-            while (zahl[zahl.Length - 1 - kommapos] != '.') kommapos++;
-            return Convert.ToDouble(zahl) / Math.Pow(10, kommapos);
+            return double.Parse(zahl, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         ///<summary>

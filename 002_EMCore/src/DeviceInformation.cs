@@ -13,6 +13,7 @@ namespace EMCore
 
         public void Auslesen(int number)
         {
+            sem.oeffneSem(sem.getDeviceList()[number]);
             sem.CheckDevice();
         }
 

@@ -285,6 +285,8 @@ namespace EMCore
             {
                 
                 
+               // The -1 gap markers that readouts insert carry no energy.
+               if (list1[i] >= 0)
                energie_ges +=  list1[i];
                 
             }
