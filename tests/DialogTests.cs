@@ -8,9 +8,9 @@ namespace EnergyMonitor.Tests
     /// <summary>Jobs 2, 3 and 17 from the add dialog's side: the panels, their readouts and OK or cancel.</summary>
     public class DialogTests : IClassFixture<MucUnitFixture>
     {
-        static T Find<T>(Form form, string name) where T : Control
+        static T Find<T>(Control parent, string name) where T : Control
         {
-            return (T)form.Controls.Find(name, true)[0];
+            return (T)parent.Controls.Find(name, true)[0];
         }
 
         /// <summary>Keeps the dialog's messages going until the readout has got there.</summary>
@@ -65,13 +65,14 @@ namespace EnergyMonitor.Tests
                 MainWindow.Answer("ProfilHinzufuegen", () => window.Find<Button>("buttonBlauH").PerformClick(), dialog =>
                 {
                     Find<ComboBox>(dialog, "profilAuswahl").SelectedIndex = 1;
-                    Find<TextBox>(dialog, "textBoxAdresse").Text = "127.0.0.1";
-                    Find<TextBox>(dialog, "textBoxPasswort").Text = "geheim";
-                    Find<Button>(dialog, "buttonErkennen").PerformClick();
-                    ComboBox profiles = Find<ComboBox>(dialog, "comboBoxProfil");
+                    Control panel = Find<Control>(dialog, "mucOptions1");
+                    Find<TextBox>(panel, "textBoxAdresse").Text = "127.0.0.1";
+                    Find<TextBox>(panel, "textBoxPasswort").Text = "geheim";
+                    Find<Button>(panel, "buttonErkennen").PerformClick();
+                    ComboBox profiles = Find<ComboBox>(panel, "comboBoxProfil");
                     Until(() => profiles.Enabled);
                     profiles.SelectedIndex = 1;
-                    Find<Button>(dialog, "buttonAuslesen").PerformClick();
+                    Find<Button>(panel, "buttonAuslesen").PerformClick();
                     Button ok = Find<Button>(dialog, "buttonOk");
                     Until(() => ok.Enabled);
                     ok.PerformClick();
