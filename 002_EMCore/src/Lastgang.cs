@@ -286,7 +286,7 @@ namespace EMCore
                 
                 
                // The -1 gap markers that readouts insert carry no energy.
-               if (list1[i] >= 0)
+               if (list1[i] != -1)
                energie_ges +=  list1[i];
                 
             }
