@@ -8,11 +8,6 @@ namespace EnergyMonitor.Tests
     /// <summary>Jobs 2, 3 and 17 from the add dialog's side: the panels, their readouts and OK or cancel.</summary>
     public class DialogTests : IClassFixture<MucUnitFixture>
     {
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
         /// <summary>Keeps the dialog's messages going until the readout has got there.</summary>
         static void Until(Func<bool> condition)
         {
@@ -42,13 +37,13 @@ namespace EnergyMonitor.Tests
             {
                 MainWindow.Answer("ProfilHinzufuegen", () => window.Find<Button>("buttonBlauH").PerformClick(), dialog =>
                 {
-                    ListBox meters = Find<ListBox>(dialog, "listBoxSem");
+                    ListBox meters = MainWindow.Find<ListBox>(dialog, "listBoxSem");
                     Until(() => meters.Items.Contains("FT1"));
                     meters.SelectedItem = "FT1";
-                    Find<Button>(dialog, "buttonAuslesen").PerformClick();
-                    Button ok = Find<Button>(dialog, "buttonOk");
+                    MainWindow.Find<Button>(dialog, "buttonAuslesen").PerformClick();
+                    Button ok = MainWindow.Find<Button>(dialog, "buttonOk");
                     Until(() => ok.Enabled);
-                    Find<ComboBox>(dialog, "comboBoxTeil").SelectedIndex = 2;
+                    MainWindow.Find<ComboBox>(dialog, "comboBoxTeil").SelectedIndex = 2;
                     ok.PerformClick();
                 });
                 Until(() => window.Model.getProfileData().ProfileSlots[0] != null);
@@ -64,16 +59,16 @@ namespace EnergyMonitor.Tests
             {
                 MainWindow.Answer("ProfilHinzufuegen", () => window.Find<Button>("buttonBlauH").PerformClick(), dialog =>
                 {
-                    Find<ComboBox>(dialog, "profilAuswahl").SelectedIndex = 1;
-                    Control panel = Find<Control>(dialog, "mucOptions1");
-                    Find<TextBox>(panel, "textBoxAdresse").Text = "127.0.0.1";
-                    Find<TextBox>(panel, "textBoxPasswort").Text = "geheim";
-                    Find<Button>(panel, "buttonErkennen").PerformClick();
-                    ComboBox profiles = Find<ComboBox>(panel, "comboBoxProfil");
+                    MainWindow.Find<ComboBox>(dialog, "profilAuswahl").SelectedIndex = 1;
+                    Control panel = MainWindow.Find<Control>(dialog, "mucOptions1");
+                    MainWindow.Find<TextBox>(panel, "textBoxAdresse").Text = "127.0.0.1";
+                    MainWindow.Find<TextBox>(panel, "textBoxPasswort").Text = "geheim";
+                    MainWindow.Find<Button>(panel, "buttonErkennen").PerformClick();
+                    ComboBox profiles = MainWindow.Find<ComboBox>(panel, "comboBoxProfil");
                     Until(() => profiles.Enabled);
                     profiles.SelectedIndex = 1;
-                    Find<Button>(panel, "buttonAuslesen").PerformClick();
-                    Button ok = Find<Button>(dialog, "buttonOk");
+                    MainWindow.Find<Button>(panel, "buttonAuslesen").PerformClick();
+                    Button ok = MainWindow.Find<Button>(dialog, "buttonOk");
                     Until(() => ok.Enabled);
                     ok.PerformClick();
                 });
@@ -96,10 +91,10 @@ namespace EnergyMonitor.Tests
                 MainWindow.Answer("ProfilHinzufuegen", () => window.Find<Button>("buttonBlauH").PerformClick(), dialog =>
                 {
                     shown = dialog;
-                    ListBox meters = Find<ListBox>(dialog, "listBoxSem");
+                    ListBox meters = MainWindow.Find<ListBox>(dialog, "listBoxSem");
                     Until(() => meters.Items.Contains("FT1"));
-                    Find<Button>(dialog, "buttonAuslesen").PerformClick();
-                    MainWindow.Answer("MessageBoxForm", () => Find<Button>(dialog, "buttonAbbrechen").PerformClick(),
+                    MainWindow.Find<Button>(dialog, "buttonAuslesen").PerformClick();
+                    MainWindow.Answer("MessageBoxForm", () => MainWindow.Find<Button>(dialog, "buttonAbbrechen").PerformClick(),
                         box => box.DialogResult = DialogResult.Yes);
                 });
 

@@ -32,7 +32,12 @@ namespace EnergyMonitor.Tests
 
         public T Find<T>(string name) where T : Control
         {
-            return (T)Form.Controls.Find(name, true)[0];
+            return Find<T>(Form, name);
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
         }
 
         public T Field<T>(object owner, string name)

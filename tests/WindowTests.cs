@@ -21,8 +21,7 @@ namespace EnergyMonitor.Tests
         /// <summary>Slot with a power profile (10, 20, 30, 40) and a current profile (1, 2, 3, 4).</summary>
         ProfileSlot Slot()
         {
-            ProfileSlot slot = Profiles.Slot("SEM", Profiles.Power(Start, 10, 20, 30, 40), Profiles.Power(Start, 1, 2, 3, 4));
-            return slot;
+            return Profiles.Slot("SEM", Profiles.Power(Start, 10, 20, 30, 40), Profiles.Power(Start, 1, 2, 3, 4));
         }
 
         [Fact]
@@ -54,8 +53,8 @@ namespace EnergyMonitor.Tests
 
             MainWindow.Answer("Speichern", () => window.Find<Button>("buttonBlauX").PerformClick(), dialog =>
             {
-                dialog.Controls.Find("textBoxName", true)[0].Text = "Kitchen";
-                ((Button)dialog.Controls.Find("buttonSpeichern", true)[0]).PerformClick();
+                MainWindow.Find<TextBox>(dialog, "textBoxName").Text = "Kitchen";
+                MainWindow.Find<Button>(dialog, "buttonSpeichern").PerformClick();
             });
 
             List<string> names;
@@ -71,8 +70,8 @@ namespace EnergyMonitor.Tests
 
             MainWindow.Answer("StringEditor", () => MainWindow.Click(window.Find<Label>("labelRot")), dialog =>
             {
-                dialog.Controls.Find("textBoxName", true)[0].Text = "Garage";
-                ((Button)dialog.Controls.Find("buttonOk", true)[0]).PerformClick();
+                MainWindow.Find<TextBox>(dialog, "textBoxName").Text = "Garage";
+                MainWindow.Find<Button>(dialog, "buttonOk").PerformClick();
             });
 
             Assert.Equal("Garage", window.Model.getProfileData().ProfileSlots[1].Name);

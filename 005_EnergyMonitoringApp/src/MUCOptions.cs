@@ -16,6 +16,8 @@ namespace EnergyMonitoringApp
     {
         private ProfilHinzufuegen form;
         private EMCore.AuslesenMuc muc;
+        /// <summary>The unit's values from the last detection; the profile list shows them.</summary>
+        private MucValues mucValues;
         /// <summary>
         /// Profile index and medium of the slot's current profile; a matching profile of the unit
         /// is preselected.
@@ -93,7 +95,7 @@ namespace EnergyMonitoringApp
         /// </summary>
         private void mucDetected(MucValues mucValues)
         {
-            comboBoxProfil.Tag = mucValues;
+            this.mucValues = mucValues;
             comboBoxProfil.Items.Clear();
             int selection = -1;
             for (int i = 0; i < mucValues.ProfileInterval.Length; i++)
@@ -119,7 +121,6 @@ namespace EnergyMonitoringApp
 
         private void comboBoxProfil_SelectedIndexChanged(object sender, EventArgs e)
         {
-            MucValues mucValues = (MucValues)comboBoxProfil.Tag;
             buttonAuslesen.Enabled = comboBoxProfil.SelectedIndex >= 0 && mucValues.getMediumString(comboBoxProfil.SelectedIndex) != "";
         }
 

@@ -12,13 +12,11 @@ namespace EnergyMonitoringApp
     /// </summary>
     public partial class Speichern : Form
     {
-        private Control parentcontrol;
         private EMCore.Daten daten;
         private int lgNr;
 
         public Speichern(Control parent, string name)
         {
-            parentcontrol = parent;
             InitializeComponent();
             textBoxName.Text = name;
             this.Text = Language.getString("saveHead");
