@@ -99,14 +99,17 @@ namespace EnergyMonitor.Tests
             Assert.InRange((DateTime.Now.TimeOfDay - uhr).TotalSeconds, 0, 10);
         }
 
-        [Fact]
-        public void EnergyAndCostsOfALoadProfilePartReadFromTheMeter()
+        [Theory]
+        [InlineData("SEM16")]
+        [InlineData("SEM16PLUS")]
+        public void EnergyAndCostsOfALoadProfilePartReadFromTheMeter(string type)
         {
-            SemSimulation.Use(Sem16);
+            SemSimulation.Use(new[] { "meter FT02 " + type + " 15" }.Concat(Sem16.Skip(1)).ToArray());
             AuslesenSem sem = new AuslesenSem();
             sem.getDeviceList();
             Assert.True(sem.MaxDaten > 0);
-            sem.leseRohdaten();
+            using (new MessageBoxCloser())
+                sem.leseRohdaten();
             Assert.True(sem.sucheLastgaenge());
             Assert.Equal(2, sem.StartZeiten.Count);
             sem.leseLastgang(sem.StartZeiten[0]);

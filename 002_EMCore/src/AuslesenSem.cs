@@ -674,9 +674,11 @@ namespace EMCore
                     }
                     Thread.Sleep(50);
                     DateTime startDateTime, endDateTime;
-                    // Switches the line to 8 data bits with no parity because the load profile
+                    // The meter answers STX '(' before its memory; these two bytes are read first.
+                    // Then the line switches to 8 data bits with no parity because the load profile
                     // arrives as raw binary. Every other exchange uses 7 data bits with even
                     // parity, which is restored below once the transfer has ended.
+                    sem.Read(semBuffer, 2, ref countOut);
                     sem.SetDataCharacteristics(8, 0, 0);
                     semBuffer = new byte[200];
                     startDateTime = DateTime.Now;

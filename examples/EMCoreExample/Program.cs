@@ -2,7 +2,7 @@
 // values, its configuration and clock, and the energy and costs of a load profile. Start from the
 // project's root (AuslesenSem shows its messages in dialogs, so it needs a display; this example
 // closes them itself):
-//   SEM_SIMULATION=stubs/sem-meters.txt xvfb-run -a mono examples/EMCoreExample/bin/Debug/net48/EMCoreExample.exe
+//   SEM_SIMULATION=stubs/sem-meters.txt LANG=en_US.UTF-8 xvfb-run -a mono examples/EMCoreExample/bin/Debug/net48/EMCoreExample.exe
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +35,9 @@ namespace EMCoreExample
 
         static void Main()
         {
+            // The texts of AuslesenSem's messages, as Form1 loads them.
+            CommonClasses.Language.init();
+
             // Closes AuslesenSem's message boxes, so the example runs unattended.
             Thread schliessen = new Thread(() =>
             {
@@ -92,13 +95,13 @@ namespace EMCoreExample
                 Console.WriteLine("  meter clock now: " + sem.SemWerte["datum"] + " " + sem.SemWerte["uhrzeit"]);
             }
 
-            // Job 21: energy and costs of each part of the SEM16's load profile.
-            if (sem16 >= 0)
+            // Job 21: energy and costs of each part of the load profile of the first SEM16PLUS and the first SEM16.
+            foreach (int nummer in new[] { plus, sem16 }.Where(n => n >= 0))
             {
-                Console.WriteLine("Load profile of " + sem.SemListe[sem16] + ", price " + Preis + " per kWh:");
+                Console.WriteLine("Load profile of " + sem.SemListe[nummer] + ", price " + Preis + " per kWh:");
                 AuslesenSem profil = new AuslesenSem();
                 profil.getDeviceList();
-                profil.ChosenSEM = sem16;
+                profil.ChosenSEM = nummer;
                 Console.WriteLine("  MaxDaten: " + profil.MaxDaten + " bytes");
                 profil.leseRohdaten();
                 Console.WriteLine("  sucheLastgaenge: " + profil.sucheLastgaenge() + ", " + profil.StartZeiten.Count + " parts");
