@@ -132,17 +132,25 @@ namespace EnergyMonitor.Tests
         }
 
         [Fact]
-        public void BarChartShowsEverySampleOfEachSlot()
+        public void BarChartShowsEverySampleOfEachSlotAndFollowsTheShowBoxes()
         {
             window.Fill(0, Slot());
             window.Fill(1, Slot());
+            ToolStripItem barChart = ((ToolStripMenuItem)window.Find<MenuStrip>("menuStrip1").Items[0]).DropDownItems[1];
 
-            ((ToolStripMenuItem)window.Find<MenuStrip>("menuStrip1").Items[0]).DropDownItems[1].PerformClick();
-
+            barChart.PerformClick();
             Saeulendiagramm chart = window.Find<Saeulendiagramm>("saeulendiagramm");
+            double max = chart.Zg1.GraphPane.YAxis.Scale.Max;
+            barChart.PerformClick();
+
             Assert.True(chart.Visible);
             Assert.Equal(new double[] { 10, 20, 30, 40 }, ToY(chart.PList1));
             Assert.Equal(new double[] { 10, 20, 30, 40 }, ToY(chart.PList2));
+            Assert.Equal(max, chart.Zg1.GraphPane.YAxis.Scale.Max);
+
+            window.Find<CheckBox>("anzeigenBlau").Checked = false;
+            Assert.False(chart.Zg1.GraphPane.CurveList[0].IsVisible);
+            Assert.True(chart.Zg1.GraphPane.CurveList[1].IsVisible);
         }
 
         static double[] ToY(PointPairList points)

@@ -40,6 +40,14 @@ namespace EnergyMonitoringApp
             graphik.graphVisible(1, rot);
             graphik.graphVisible(2, gruen);
             graphik.Zg1.Invalidate();
+            // The bar chart has its bars once it has been chosen.
+            if (saeulendiagramm.Zg1.GraphPane.CurveList.Count > 0)
+            {
+                saeulendiagramm.graphVisible1 = blau;
+                saeulendiagramm.graphVisible2 = rot;
+                saeulendiagramm.graphVisible3 = gruen;
+                saeulendiagramm.Zg1.Invalidate();
+            }
         }
 
         private void Form1_Resize(object sender, EventArgs e)
@@ -82,14 +90,13 @@ namespace EnergyMonitoringApp
             saeulendiagramm.Zeitstempel1 = timestamps[0];
             saeulendiagramm.Zeitstempel2 = timestamps[1];
             saeulendiagramm.Zeitstempel3 = timestamps[2];
-            // CreateChart adds three bar items on every call.
+            // CreateChart adds three bar items on every call, and raises the Y maximum from the
+            // last one unless ZedGraph computes it anew.
             saeulendiagramm.Zg1.GraphPane.CurveList.Clear();
+            saeulendiagramm.Zg1.GraphPane.YAxis.Scale.MaxAuto = true;
             saeulendiagramm.CreateChart(saeulendiagramm.Zg1);
             bool[] visible = graphenBedienleiste.GraphVisible;
-            saeulendiagramm.graphVisible1 = visible[0];
-            saeulendiagramm.graphVisible2 = visible[1];
-            saeulendiagramm.graphVisible3 = visible[2];
-            saeulendiagramm.Zg1.Invalidate();
+            graphenZeigen(visible[0], visible[1], visible[2]);
             graphik.Visible = false;
             saeulendiagramm.Visible = true;
         }
