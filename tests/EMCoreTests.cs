@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using EMCore;
 using EnergyMonitoringApp;
@@ -114,7 +119,6 @@ namespace EnergyMonitor.Tests
             Assert.Equal(2, sem.StartZeiten.Count);
             sem.leseLastgang(sem.StartZeiten[0]);
             Lastgang lastgang = new Lastgang();
-            lastgang.datachanged += l => { };
             lastgang.Auslesen(sem);
             KostenBerechnen kosten = new KostenBerechnen(lastgang);
 
@@ -176,9 +180,81 @@ namespace EnergyMonitor.Tests
         public void EnergyLeavesOutTheGapMarkersOfAReadout()
         {
             Lastgang lastgang = new Lastgang();
-            lastgang.List1.AddRange(new double[] { 100, -1, 300 });
+            lastgang.List1 = new List<double> { 100, -1, 300 };
             lastgang.Timestamp.AddRange(new long[] { 0, 900, 1800 });
             Assert.Equal(0.1, lastgang.berechneteEnergie(), 9);
+        }
+
+        [Fact]
+        public void AppendedProfileFollowsOneIntervalAfterTheFirst()
+        {
+            Lastgang erster = new Lastgang(), zweiter = new Lastgang();
+            erster.Timestamp.AddRange(new long[] { 0, 900 });
+            erster.List1.AddRange(new double[] { 1, 2 });
+            zweiter.Timestamp.AddRange(new long[] { 5000, 5900 });
+            zweiter.List1.AddRange(new double[] { 3, 4 });
+            Assert.Equal(new long[] { 0, 900, 1800, 2700 }, erster.anhaengen(zweiter).Timestamp);
+        }
+
+        [Fact]
+        public void OlderProfileDatabaseKeepsAProfileThatAnEmptyOneWouldReplaceAndStaysUsable()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Datenbank datenbank = new Datenbank();
+                typeof(Datenbank).GetField("datenDatei", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(datenbank, Path.Combine(folder, "database.db"));
+                Lastgang lastgang = new Lastgang();
+                lastgang.List1.Add(5.5);
+                lastgang.Timestamp.Add(900);
+                datenbank.speichern(lastgang, "alt");
+                using (new MessageBoxCloser())
+                {
+                    datenbank.speichern(new Lastgang(), "alt");
+                    Assert.Equal(new[] { 5.5 }, datenbank.laden("alt", new Lastgang()).List1);
+                }
+                Assert.Equal(new[] { "alt" }, datenbank.uebersicht());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void MucValuesAreReadFromTheNewestReplyAndTheReadEndsWhenTheUnitHangsUp()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 49196);
+            listener.Start();
+            Task unit = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    foreach (byte wert in new byte[] { 5, 7 })
+                    {
+                        stream.Read(new byte[6], 0, 6);
+                        byte[] antwort = { 2, 0x80, 0x20, 0, 34, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 2, (byte)'M', (byte)'1',
+                            0, 5, (byte)'1', (byte)'.', (byte)'8', (byte)'.', (byte)'0', 0, 0, 0, 0, 30, 0, 0, 0, 0, wert, 3 };
+                        stream.Write(antwort, 0, antwort.Length);
+                    }
+                }
+            });
+            try
+            {
+                AuslesenMuc muc = new AuslesenMuc();
+                Assert.True(muc.verbinden("127.0.0.1"));
+                muc.leseWerte();
+                Assert.Equal("5 Wh", muc.Zaehlerstaende[0]);
+                Assert.True(Task.Run(() => muc.leseWerte()).Wait(10000));
+                Assert.Equal("7 Wh", muc.Zaehlerstaende[0]);
+                muc.trennen();
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }

@@ -91,6 +91,7 @@ namespace EMCore
             }
             catch (Exception)
             {
+                if (tcpClient != null) tcpClient.Close();
                 MessageBox.Show(CommonClasses.Language.getString("mucErrorConnectionPart1")+" " + ip+ " "+ CommonClasses.Language.getString("mucErrorConnectionPart2"),CommonClasses.Language.getString("mucErrorConnectionHead"));
                 return false;
             }
@@ -138,8 +139,9 @@ namespace EMCore
                 int DataLen = (br.ReadByte() << 8) | br.ReadByte();
                 if (DataLen < 4)
                     return (null);
-                byte[] Data = new byte[DataLen - 4];
-                if (br.Read(Data, 0, DataLen - 4) == DataLen - 4 &&
+                // ReadBytes waits for the whole payload, even when it comes in several segments.
+                byte[] Data = br.ReadBytes(DataLen - 4);
+                if (Data.Length == DataLen - 4 &&
                     br.ReadByte() == 0x03)
                     return (Data);
             }
@@ -398,6 +400,7 @@ namespace EMCore
         public void leseRohdaten()
         {
             byte[] temp = new byte[2];
+            empfangspuffer.Clear();//Only this reply is parsed, not the bytes of an earlier one
 
             for (int i = 0; i < 3; i++)
             {
@@ -409,7 +412,9 @@ namespace EMCore
             {
                 try
                 {
-                    this.empfangspuffer.Add((byte)(stream.ReadByte()));				//Einlesen der Varialen Länge
+                    int gelesen = stream.ReadByte();
+                    if (gelesen < 0) break;//The unit closed the connection
+                    this.empfangspuffer.Add((byte)gelesen);				//Einlesen der Varialen Länge
                 }
                 catch (IOException)
                 {

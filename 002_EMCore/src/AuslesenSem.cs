@@ -1005,6 +1005,8 @@ namespace EMCore
 
             // Auslesen der rückgabe des Geräts (ACK)
             sem.Read(semBuffer, 30, ref countOut);
+            if (countOut == 0 || semBuffer[0] != 0x06)
+                throw new Exception("SEM did not accept " + obis + "(" + value + ")");
         }
 
         /**

@@ -21,8 +21,7 @@ namespace EMCore
 			this.lastgang1 = new Lastgang();
 			this.lastgang2 = new Lastgang();
 			this.lastgang3 = new Lastgang();
-		    // These subscriptions stay on the initial instances, so a profile assigned later
-		    // through a setter does not forward its own changes.
+		    // A profile assigned later through a setter is subscribed in its place.
 		    lastgang1.datachanged+=eventlastgang1;
 		    lastgang2.datachanged+=eventlastgang2;
 		    lastgang3.datachanged+=eventlastgang3;
@@ -31,36 +30,34 @@ namespace EMCore
 		public Lastgang Lastgang1
 		{
 			get { return lastgang1; }
-			// Raises the event with no null check, so assigning before any handler subscribes
-			// throws a NullReferenceException.
-			set { lastgang1 = value; datachanged(lastgang1); }
+			set { lastgang1.datachanged -= eventlastgang1; lastgang1 = value; lastgang1.datachanged += eventlastgang1; eventlastgang1(lastgang1); }
 		}
 
 		public Lastgang Lastgang2
 		{
 			get { return lastgang2; }
-			set { lastgang2 = value; datachanged(lastgang2); }
+			set { lastgang2.datachanged -= eventlastgang2; lastgang2 = value; lastgang2.datachanged += eventlastgang2; eventlastgang2(lastgang2); }
 		}
 
 		public Lastgang Lastgang3
 		{
 			get { return lastgang3; }
-			set { lastgang3 = value; datachanged(lastgang3); }
+			set { lastgang3.datachanged -= eventlastgang3; lastgang3 = value; lastgang3.datachanged += eventlastgang3; eventlastgang3(lastgang3); }
 		}
 
         public void eventlastgang1(Lastgang last)
         {            
                 // Passes the stored field rather than the argument, so after a setter swap the
                 // event reports the current profile.
-                datachanged(lastgang1);           
+                if (datachanged != null) datachanged(lastgang1);           
         }
         public void eventlastgang2(Lastgang last)
         {            
-               datachanged(lastgang2);          
+               if (datachanged != null) datachanged(lastgang2);          
         }
         public void eventlastgang3(Lastgang last)
         {       
-            datachanged(lastgang3);       
+            if (datachanged != null) datachanged(lastgang3);       
         }		
 	}
 }

@@ -67,6 +67,9 @@ namespace EMCore
 
             try
             {
+                // An empty profile throws here, before the old record is deleted, and is reported
+                // through the message box, so nothing is stored and nothing is lost.
+                string startzeit = lg.Timestamp[0].ToString();
                 //SQL-Statement absetzen, um den aktuellen Lastgang in DB zu speichern
                 comm.CommandText = "DELETE FROM lastgaenge WHERE name = @name";
                 comm.Parameters.AddWithValue("@name", lgName);
@@ -88,9 +91,7 @@ namespace EMCore
                 }
 
                 comm.CommandText = "INSERT INTO lastgaenge VALUES (@name, @startzeit, @zeiten, @werte, 'W', @typ);";
-                // An empty profile throws here and is reported through the message box, so nothing
-                // is stored.
-                comm.Parameters.AddWithValue("@startzeit", lg.Timestamp[0].ToString());
+                comm.Parameters.AddWithValue("@startzeit", startzeit);
                 comm.Parameters.AddWithValue("@zeiten", zeiten);
                 comm.Parameters.AddWithValue("@werte", werte);
                 comm.Parameters.AddWithValue("@typ", typ);
@@ -181,12 +182,13 @@ namespace EMCore
         {
             List<String> zeiten = new List<string>();
             List<String> werte = new List<string>();
+            SQLiteCommand comm = null;
 
             // Energiewerte aus der Datenbank zeitsynchron laden
             try
             {
                 dBOeffnen();
-                SQLiteCommand comm = new SQLiteCommand(dBVerbindung);
+                comm = new SQLiteCommand(dBVerbindung);
                 //SQL-Statement absetzen, um die Zeiten des Lastganges aus der Datenbank zu laden
                 comm.CommandText = "SELECT zeiten FROM lastgaenge where name = @name;";
                 comm.Parameters.AddWithValue("@name", lgName);
@@ -247,9 +249,11 @@ namespace EMCore
             finally
             {
                 dBVerbindung.Close();
-                // Disposing the shared connection means later calls on this instance rely on
-                // reopening a disposed object.
+                if (comm != null) comm.Dispose();
+                // The disposed connection is replaced, so later calls on this instance can open
+                // the database again.
                 dBVerbindung.Dispose();
+                dBVerbindung = new SQLiteConnection();
             }
             return tmpLg;
         }

@@ -38,9 +38,8 @@ namespace EMCore
         {
             double kosten;
             double stunden=1;
-            // With one timestamp the span is 0 hours, giving a division by zero (infinity or NaN);
-            // only an empty list falls back to 1 hour.
-            if(last.Timestamp.Count >0)
+            // With fewer than two timestamps there is no span, so it falls back to 1 hour.
+            if(last.Timestamp.Count >1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
 
             kosten = last.berechneteEnergie() / stunden * preis;
@@ -51,7 +50,7 @@ namespace EMCore
         {
             double kosten;
             double stunden = 1;
-            if (last.Timestamp.Count > 0)
+            if (last.Timestamp.Count > 1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
  
             kosten = last.berechneteEnergie() / stunden * preis * 24;
@@ -62,7 +61,7 @@ namespace EMCore
         {
             double kosten;
             double stunden = 1;
-            if (last.Timestamp.Count > 0)
+            if (last.Timestamp.Count > 1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
 
             // A month is taken as 30 days.
@@ -74,7 +73,7 @@ namespace EMCore
         {
             double kosten;
             double stunden = 1;
-            if (last.Timestamp.Count > 0)
+            if (last.Timestamp.Count > 1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
 
             // A year is taken as 365 days.

@@ -107,8 +107,7 @@ namespace EMCore
                 list1 = geraet.LastgangNormiert;
                 timestamp = geraet.Timestamp;
             }
-            // Throws if no handler is subscribed.
-            datachanged(this);
+            if (datachanged != null) datachanged(this);
         }
 
         public int intervallLaenge
@@ -120,7 +119,7 @@ namespace EMCore
         public List<double> List1
         {
             get { return list1; }
-            set { list1 = value; datachanged(this); }
+            set { list1 = value; if (datachanged != null) datachanged(this); }
         }
 
 
@@ -215,9 +214,10 @@ namespace EMCore
         {
             Lastgang tmp_lastgang = new Lastgang();
 
-            // Offset puts lastgang2's first sample on this profile's last timestamp, so the two
-            // share one timestamp.
-            long differenz = Timestamp[Timestamp.Count - 1] - lastgang2.Timestamp[0];
+            // Offset puts lastgang2's first sample one spacing (of this profile's last two samples)
+            // after this profile's last timestamp.
+            long abstand = Timestamp.Count > 1 ? Timestamp[Timestamp.Count - 1] - Timestamp[Timestamp.Count - 2] : 0;
+            long differenz = Timestamp[Timestamp.Count - 1] - lastgang2.Timestamp[0] + abstand;
             tmp_lastgang.List1.AddRange(List1);
             tmp_lastgang.List1.AddRange(lastgang2.List1);
             tmp_lastgang.Timestamp.AddRange(Timestamp);
