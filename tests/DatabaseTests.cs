@@ -143,6 +143,7 @@ namespace EnergyMonitor.Tests
             model.saveProfileSlot(0, "home");
 
             Assert.Equal(new[] { "DirectoryNotAvailable" }, errors);
+            Assert.False(model.profileSlotSaved(0));
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using EnergyMonitoringApp;
 using HEMModel;
 using Xunit;
 
@@ -100,6 +103,43 @@ namespace EnergyMonitor.Tests
 
                 Assert.False(shown.Visible);
                 Assert.Null(window.Model.getProfileData().ProfileSlots[0]);
+            }
+        }
+
+        [Fact]
+        public void EscapeCancelsTheDialogInsteadOfLoadingTheChosenProfile()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Model.getProfileData().ProfileSlots[1] = Profiles.Slot("", Profiles.Power(DateTime.UtcNow, 1, 2));
+                window.Model.saveProfileSlot(1, "home");
+                bool closed = false;
+                MainWindow.Answer("ProfilHinzufuegen", () => window.Find<Button>("buttonBlauH").PerformClick(), dialog =>
+                {
+                    MainWindow.Find<ComboBox>(dialog, "profilAuswahl").SelectedIndex = 1;
+                    MainWindow.Find<ListBox>(dialog, "listBox1").SelectedIndex = 0;
+                    typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { Keys.Escape });
+                    Application.DoEvents();
+                    closed = !dialog.Visible;
+                    if (!closed)
+                        dialog.Close();
+                });
+                System.Threading.Thread.Sleep(500);
+                Application.DoEvents();
+
+                Assert.True(closed);
+                Assert.Null(window.Model.getProfileData().ProfileSlots[0]);
+            }
+        }
+
+        [Fact]
+        public void MetersFoundAfterTheDialogIsClosedAreDropped()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                ProfilHinzufuegen dialog = new ProfilHinzufuegen(window.Form, new ProfileInfos(), 0);
+                dialog.Dispose();
+                Assert.True(Task.Run(() => dialog.semDetected(new string[0])).Wait(5000));
             }
         }
     }

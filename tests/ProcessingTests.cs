@@ -60,5 +60,14 @@ namespace EnergyMonitor.Tests
             Assert.Equal(new double[] { 2, 3, 4, 5 }, data.ProfileSlots[0].Profiles[0].Values);
             Assert.Equal(new uint[] { 2 }, data.ProfileSlots[0].Profiles[0].PartIndices);
         }
+
+        [Fact]
+        public void TimestampWithinThirtySecondsOfTheLaterReadingIsFound()
+        {
+            Profile profile = Profiles.Power(Start, 1, 2);
+            int index = -1;
+            Assert.True(profile.timestampExists(profile.Timestamps[1] - 20, ref index));
+            Assert.Equal(1, index);
+        }
     }
 }

@@ -179,7 +179,7 @@ namespace HEMModel
                     // The current culture's decimal separator is replaced with "." so the stored
                     // text does not depend on locale; for example 1,5 under a German culture is
                     // stored as "1.5". load reverses this substitution.
-                    string meterValues = string.Join("|", profile.Values.ConvertAll<string>(delegate(double i) { return i.ToString().Replace(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator, "."); }).ToArray());
+                    string meterValues = string.Join("|", profile.Values.ConvertAll<string>(delegate(double i) { return i.ToString().Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."); }).ToArray());
                     string timestamps = string.Join("|", profile.Timestamps.ConvertAll<string>(delegate(long i) { return i.ToString(); }).ToArray());
                     string partIndizes = string.Join("|", profile.PartIndices.ConvertAll<string>(delegate(uint i) { return i.ToString(); }).ToArray());
                     myDBCommand.CommandText = "INSERT INTO profiles VALUES (@name, @deviceType, @profileName, @medium, @unit, @profileIndex, @meterValues, @timestamps, @partIndices);";
@@ -385,7 +385,7 @@ namespace HEMModel
                 setParameters(myDBCommand, saveName, null);
                 myDBReader = myDBCommand.ExecuteReader();
                 string meterValues = firstValue(myDBReader);
-                List<double> meterValueWild = new List<string>(meterValues.Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
+                List<double> meterValueWild = new List<string>(meterValues.Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)); });
                 List<double> meterValues2 = new List<double>();
 
                 //alte Datenbank unsortiert = sortierung von alt nach neu
@@ -506,7 +506,7 @@ namespace HEMModel
                         myDBCommand.CommandText = "SELECT meterValues FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        List<double> meterValues2 = new List<string>(firstValue(myDBReader).Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)); });
+                        List<double> meterValues2 = new List<string>(firstValue(myDBReader).Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)); });
 
                         //Zeiten laden
                         myDBCommand.CommandText = "SELECT timestamps FROM profiles WHERE name = @name AND profileName = @profileName;";

@@ -68,7 +68,7 @@ namespace HEMModel
         {
             // The slot must not be null here, since its name is assigned before saving.
             profileData.ProfileSlots[profileSlotIndex].Name = (profileName);
-            // saveToDatabase marks the slot as saved even when it returns an error.
+            // saveToDatabase marks the slot as saved only when it returns no error.
             string error = profileData.ProfileSlots[profileSlotIndex].saveToDatabase();
             emitDatabaseErrorOccurredEvent(error);
             updateViews(profileData);

@@ -280,10 +280,10 @@ namespace HEMModel
                         actualIndex = timestamps.Count;
                         return false;
                     }
-                    // A timestamp exactly equal to no neighbour, beyond the tolerance, falls
-                    // between i and i+1; i+1 exists because timestamps above the last one returned
-                    // earlier.
-                    if (timestamp > timestamps[i] && timestamp < timestamps[i + 1])
+                    // A timestamp beyond the tolerance of both neighbours falls between i and i+1;
+                    // i+1 exists because timestamps above the last one returned earlier. One within
+                    // the tolerance of i+1 is found in the next pass.
+                    if (timestamp > timestamps[i] && timestamp < timestamps[i + 1] - 30)
                     {
                         actualIndex = i + 1;
                         return false;
@@ -318,7 +318,7 @@ namespace HEMModel
             for (int i = 1; i < timestamps.Count; i++)
             {
                 right = timestamps[i] - timestamps[i - 1];
-                if (Math.Abs(left - right) < 30)
+                if (i > 1 && Math.Abs(left - right) < 30)
                 {
                     return left;
                 }
@@ -339,7 +339,7 @@ namespace HEMModel
             for (int i = timestamps.Count - 1; i > 0; i--)
             {
                 right = timestamps[i] - timestamps[i - 1];
-                if (Math.Abs(left - right) < 30)
+                if (i < timestamps.Count - 1 && Math.Abs(left - right) < 30)
                 {
                     return left;
                 }

@@ -51,13 +51,13 @@ namespace HEMModel
         public bool Saved { get { return saved; } set { saved = value; } }
 
         /// <summary>
-        /// Marks the slot as saved whatever error string the database returns.
+        /// Marks the slot as saved when the database returns no error.
         /// </summary>
         public string saveToDatabase()
         {
             Database database = new Database();
             string error = database.save(this);
-            Saved = true;
+            Saved = error.Equals("");
             return error;
         }
 

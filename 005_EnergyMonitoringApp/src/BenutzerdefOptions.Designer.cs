@@ -68,7 +68,7 @@ namespace EnergyMonitoringApp
             this.radioRot1.BackColor = System.Drawing.Color.Red;
             this.radioRot1.Location = new System.Drawing.Point(11, 45);
             this.radioRot1.Name = "radioRot1";
-            this.radioRot1.Padding = new System.Windows.Forms.Padding(20);
+            this.radioRot1.Padding = new System.Windows.Forms.Padding(20, 0, 0, 0);
             this.radioRot1.Size = new System.Drawing.Size(56, 24);
             this.radioRot1.TabIndex = 1;
             this.radioRot1.TabStop = true;

@@ -111,6 +111,7 @@ namespace EnergyMonitoringApp
                     settings.Save();
                     Program.getModel().setDatabasePath(settings.DatabasePath);
                 }
+                folderBrowserDialog.Dispose();
             }
         }
 
@@ -282,6 +283,7 @@ namespace EnergyMonitoringApp
         {
             try
             {
+                lpNr = 1;
                 // Kept in a field rather than a local because setData reads getDBOtions() from it
                 // after a database load.
                 profilHinzufuegen1 = new ProfilHinzufuegen(this.Parent, profileInfos, 0);
@@ -290,6 +292,7 @@ namespace EnergyMonitoringApp
                 profilHinzufuegen1.auslesungErfolgt += new ProfilHinzufuegen.dataChanged(setData);
                 profilHinzufuegen1.lastgangEdit += new ProfilHinzufuegen.lastgangEditiert(editLastgang);
                 profilHinzufuegen1.ShowDialog(this);
+                profilHinzufuegen1.Dispose();
             }
 
             catch
@@ -301,12 +304,14 @@ namespace EnergyMonitoringApp
         {
             try
             {
+                lpNr = 2;
                 profilHinzufuegen2 = new ProfilHinzufuegen(this.Parent, profileInfos, 1);
                 profilHinzufuegen2.semDetect();
                 profilHinzufuegen2.Daten = daten;
                 profilHinzufuegen2.auslesungErfolgt += new ProfilHinzufuegen.dataChanged(setData);
                 profilHinzufuegen2.lastgangEdit += new ProfilHinzufuegen.lastgangEditiert(editLastgang);
                 profilHinzufuegen2.ShowDialog(this);
+                profilHinzufuegen2.Dispose();
             }
 
             catch
@@ -318,12 +323,14 @@ namespace EnergyMonitoringApp
         {
             try
             {
+                lpNr = 3;
                 profilHinzufuegen3 = new ProfilHinzufuegen(this.Parent, profileInfos, 2);
                 profilHinzufuegen3.semDetect();
                 profilHinzufuegen3.Daten = daten;
                 profilHinzufuegen3.auslesungErfolgt += new ProfilHinzufuegen.dataChanged(setData);
                 profilHinzufuegen3.lastgangEdit += new ProfilHinzufuegen.lastgangEditiert(editLastgang);
                 profilHinzufuegen3.ShowDialog(this);
+                profilHinzufuegen3.Dispose();
             }
 
             catch
@@ -701,6 +708,7 @@ namespace EnergyMonitoringApp
             s1 = new Speichern(this.Parent,labelBlau.Text);
             s1.LgNr = 1;
             s1.ShowDialog(this);
+            s1.Dispose();
         }
 
         private void buttonRotX_Click(object sender, EventArgs e)
@@ -708,6 +716,7 @@ namespace EnergyMonitoringApp
             s1 = new Speichern(this.Parent,labelRot.Text);
             s1.LgNr = 2;
             s1.ShowDialog(this);
+            s1.Dispose();
         }
 
         private void buttonGruenX_Click(object sender, EventArgs e)
@@ -715,6 +724,7 @@ namespace EnergyMonitoringApp
             s1 = new Speichern(this.Parent,labelGruen.Text);
             s1.LgNr = 3;
             s1.ShowDialog(this);
+            s1.Dispose();
         }
 
         /// <summary>
@@ -744,6 +754,7 @@ namespace EnergyMonitoringApp
                 StringEditor se = new StringEditor(labelBlau.Text, 1);
                 se.nameChanged += changeName;
                 se.ShowDialog(this);
+                se.Dispose();
             }
         }
 
@@ -754,6 +765,7 @@ namespace EnergyMonitoringApp
                 StringEditor se = new StringEditor(labelRot.Text, 2);
                 se.nameChanged += changeName;
                 se.ShowDialog(this);
+                se.Dispose();
             }
         }
 
@@ -764,6 +776,7 @@ namespace EnergyMonitoringApp
                 StringEditor se = new StringEditor(labelGruen.Text, 3);
                 se.nameChanged += changeName;
                 se.ShowDialog(this);
+                se.Dispose();
             }
         }    
 

@@ -624,7 +624,7 @@ namespace EnergyMonitoringApp
 			}
 			else if (Math.Abs(value) >= 100)
 			{
-				digitFormat = "000.0; -000";
+				digitFormat = " 000.0;-000.0";
 			}
 			else if (Math.Abs(value) >= 10)
 			{
@@ -788,6 +788,7 @@ namespace EnergyMonitoringApp
 			{
 				dpiX = 100;
 			}
+			graph.Dispose();
 			Point p = alles.Location;
 			p.Y = height - 151 * dpiY / 100;
 			alles.Location = p;

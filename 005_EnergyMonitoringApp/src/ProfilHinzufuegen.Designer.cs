@@ -116,6 +116,10 @@ namespace EnergyMonitoringApp
             this.AcceptButton = this.buttonOk;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.CancelButton = this.buttonAbbrechen;
+            // Escape clicks buttonAbbrechen; without a DialogResult the click handler alone decides
+            // whether the dialog closes.
+            this.buttonAbbrechen.DialogResult = System.Windows.Forms.DialogResult.None;
             this.ClientSize = new System.Drawing.Size(307, 316);
             this.Controls.Add(this.buttonAbbrechen);
             this.Controls.Add(this.buttonOk);

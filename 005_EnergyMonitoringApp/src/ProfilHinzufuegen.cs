@@ -179,9 +179,9 @@ namespace EnergyMonitoringApp
                         LgNr);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, this.Text);
             }
 
             // Because buttonPressed is 1 for SEM and MUC, FormClosing does not ask before closing.
@@ -650,13 +650,13 @@ namespace EnergyMonitoringApp
                 try
                 {
                     this.Invoke(sem16Options1.semsDetectedDelegate, new object[] { serialNumbers });
-                    // The loop has no exit other than a successful Invoke, and it retries without
-                    // any pause.
                     hasInvoked = true;
                 }
                 catch (InvalidOperationException)
                 {
-                    //expected behavior, do nothing and just retry next time.
+                    //expected behavior, do nothing and just retry next time; a disposed form
+                    //takes no result any more.
+                    if (IsDisposed) break;
                 }
             } while (!hasInvoked);
          }
