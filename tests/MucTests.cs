@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using CommonClasses;
 using HEMController;
 using HEMModel;
@@ -126,6 +128,101 @@ namespace EnergyMonitor.Tests
             // 111 stays: the readout starts at 00:15, so its first rate is the one at 00:30.
             Assert.Equal(new double[] { 111, 200 }, profile.Values);
             Assert.Equal(new[] { Day + 900, Day + 1800 }, profile.Timestamps);
+        }
+
+        [Fact]
+        public void TheOldThreadReportsTheDetectedUnitAndItsValues()
+        {
+            DetectCallback callback = DetectCallback.Detect();
+            Assert.True(callback.Detected);
+            Assert.NotNull(callback.Values);
+        }
+    }
+
+    /// <summary>Records what MucThread reports to the MUC options.</summary>
+    class DetectCallback : MucThread.IMucThreadToMucOptions
+    {
+        readonly System.Threading.ManualResetEvent done = new System.Threading.ManualResetEvent(false);
+        public readonly List<int> Errors = new List<int>();
+        public bool Detected;
+        public MucValues Values;
+        public void progressProfileChanged(int progress) { }
+        public void progressValuesChanged(int progress) { }
+        public void errorOccurred(int errorCode, string errorMessage) { Errors.Add(errorCode); done.Set(); }
+        public void cancelReadoutCallback(bool cancelFinished) { }
+        public void detectMucCallback(bool mucDetected) { Detected = mucDetected; }
+        public void valuesReadoutFinished(MucValues mucValues) { Values = mucValues; done.Set(); }
+        public void profileReadoutFinished(MucProfile mucProfile) { }
+
+        public static DetectCallback Detect()
+        {
+            DetectCallback callback = new DetectCallback();
+            new MucThread().detectMuc("127.0.0.1", "geheim", callback);
+            Assert.True(callback.done.WaitOne(10000));
+            // A second report would come within the unit's 500 ms answer time.
+            System.Threading.Thread.Sleep(1000);
+            return callback;
+        }
+    }
+
+    /// <summary>What the stand-in can't show: a unit that is not there, refuses the login, or sends block headers.</summary>
+    public class MucConnectionTests
+    {
+        [Fact]
+        public void TheOldThreadReportsOnlyError1WhenNoUnitListens()
+        {
+            Assert.Equal(new[] { 1 }, DetectCallback.Detect().Errors);
+        }
+
+        /// <summary>A unit that refuses the login (or is left by a cancel right after connecting) is hung up on.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DetectHangsUpWhenTheLoginIsRefusedOrTheUserCancels(bool cancel)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, MucUnit.Port);
+            listener.Start();
+            try
+            {
+                RecordingView view = new RecordingView { Cancel = cancel };
+                new Controller().mucDetect("127.0.0.1", "falsch", view);
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    stream.ReadTimeout = 5000;
+                    if (!cancel)
+                    {
+                        stream.Read(new byte[14], 0, 14);
+                        byte[] info = System.Text.Encoding.ASCII.GetBytes("M Typ: 1 HW: 1.0 FW: 2.0");
+                        MemoryStream reply = new MemoryStream();
+                        reply.Write(new byte[] { 2, 0x80, 0x10, 0, (byte)(info.Length + 7), 0, 0, (byte)info.Length }, 0, 8);
+                        reply.Write(info, 0, info.Length);
+                        reply.WriteByte(3);
+                        stream.Write(reply.ToArray(), 0, (int)reply.Length);
+                    }
+                    view.Wait();
+                    // The request hangs up before it reports; a client left open would only be closed
+                    // by the garbage collector, much later.
+                    Assert.True(client.Client.Poll(200000, SelectMode.SelectRead));
+                    Assert.Equal(0, stream.Read(new byte[16], 0, 16));
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void BlockHeadersAddNoTimestampsAndFramesJoinWhole()
+        {
+            byte[] header = { 0, 0x65, 0x00, 0x00, 0x00, 0, 0, 0 };
+            byte[] records = { 2, 0x65, 0x00, 0x00, 0x00, 0, 30, 0, 0, 0x03, 0xE8, 0,
+                               2, 0x65, 0x00, 0x03, 0x84, 0, 30, 0, 0, 0x04, 0x4C, 0 };
+            MucProfile profile = new MucProfile(MucUtilities.concatenateByteArrays(header, records), 15);
+
+            Assert.Equal(new double[] { 400 }, profile.ProfileValues);
+            Assert.Equal(new long[] { 0x65000384 }, profile.Timestamps);
         }
     }
 }

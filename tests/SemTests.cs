@@ -85,5 +85,30 @@ namespace EnergyMonitor.Tests
             Assert.Equal(new List<int> { 7 }, view.Errors);
             Assert.Null(slot);
         }
+
+        /// <summary>Cancels once the readout has reported the given progress.</summary>
+        class CancelAt : SemProtocol.ISemCallback
+        {
+            public int At, Progress;
+            public void errorOccurred(int errorCode) { }
+            public void progressChanged(int progress) { Progress = progress; }
+            public bool isCanceled() { return Progress >= At; }
+        }
+
+        [Theory]
+        [InlineData("SEM16PLUS", 5)]
+        [InlineData("SEM16PLUS", 10)]
+        [InlineData("SEM16", 10)]
+        public void CancelledReadoutLogsOffAndClosesTheAdapter(string type, int progress)
+        {
+            SemSimulation.Use(new[] { "meter FT01 " + type + " 15" }.Concat(Samples).ToArray());
+            SemProtocol.SemConnection connection = new SemProtocol.SemConnection(new CancelAt { At = progress });
+            connection.connect("FT01");
+
+            Assert.Null(connection.requestProfile());
+            FTD2XX_NET.FTDI ftdi = (FTD2XX_NET.FTDI)typeof(SemProtocol.SemConnection)
+                .GetField("ftdi", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(connection);
+            Assert.False(ftdi.IsOpen);
+        }
     }
 }

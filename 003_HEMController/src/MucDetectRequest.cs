@@ -67,6 +67,7 @@ namespace HEMController
 
             if (callback.isCanceled())
             {
+                mucConnection.disconnect();
                 callback.readoutCanceled(true);
                 return;
             }
@@ -84,6 +85,7 @@ namespace HEMController
                 }
                 else
                 {           
+                    mucConnection.disconnect();
                     if (callback.isCanceled())
                     {
                         callback.readoutCanceled(true);

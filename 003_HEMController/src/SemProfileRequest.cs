@@ -317,7 +317,7 @@ namespace HEMController
             {
                 profileSlot = parseProfileData(rawData);
             }
-            catch (TimeoutException e)
+            catch (Exception e)
             {
                 callbackView.errorOccurred(5);
                 return;

@@ -55,11 +55,12 @@ namespace MucProtocol
             }
             thread.Abort();
 
-            if ( i == 100 ) {
+            if ( i == 100 || !tcpClient.Connected ) {
+                tcpClient.Close();
                 throw ( new Exception() );
             }
 
-            tcpClient.ReceiveTimeout = 500;
+            tcpClient.ReceiveTimeout = receiveTimeout;
 
             return true;
         }
@@ -89,9 +90,9 @@ namespace MucProtocol
             memoryStream.WriteByte( 2 );
             memoryStream.WriteByte( 0 ); //networkBlock
             memoryStream.WriteByte( 0x10 ); //command                                          
-            memoryStream.WriteByte( ( byte )( ( password.Length + 6 ) & 0xff00 ) );
+            memoryStream.WriteByte( ( byte )( ( ( password.Length + 6 ) & 0xff00 ) >> 8 ) );
             memoryStream.WriteByte( ( byte )( ( password.Length + 6 ) & 0xff ) );
-            memoryStream.WriteByte( ( byte )( ( password.Length ) & 0xff00 ) );
+            memoryStream.WriteByte( ( byte )( ( ( password.Length ) & 0xff00 ) >> 8 ) );
             memoryStream.WriteByte( ( byte )( ( password.Length ) & 0xff ) );
 
             byte[] bytePassword = Encoding.ASCII.GetBytes( password );
@@ -165,7 +166,7 @@ namespace MucProtocol
             double progressFactor = 100.0 * intervalInSeconds / ( 13.0 * diffTime );
 
             byte[] responseData;
-            byte[] fullresponseData = new byte[1];
+            byte[] fullresponseData = new byte[0];
             while ( ( responseData = readResponse( 0x8030 ) ) != null && !callback.isCanceled() ) {
                 fullresponseData = MucUtilities.concatenateByteArrays( fullresponseData, responseData );
                 callback.progressChanged( ( int )( progressFactor * fullresponseData.Length ) );

@@ -52,7 +52,6 @@ namespace MucProtocol
                                           ( responseData[zeiger++] << 16 ) +
                                           ( responseData[zeiger++] << 8 ) +
                                           ( responseData[zeiger++] ) );
-                        timestamps.Add( timeStamp );
 
                         int statusWord = responseData[zeiger++] << 8;
                         statusWord = responseData[zeiger++];

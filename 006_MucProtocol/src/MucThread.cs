@@ -63,6 +63,7 @@ namespace MucProtocol
             }
             catch ( Exception ) {
                 callback.errorOccurred( 1, "Kein MUC!" );
+                return;
             }
 
             try {
@@ -70,6 +71,7 @@ namespace MucProtocol
                 callback.progressValuesChanged( 50 );
 
                 if ( loginResponse.Access == 0x01 ) {
+                    callback.detectMucCallback( true );
                     MucValues mucValues = mucConnection.requestValues( loginResponse.FirmwareVersion );
                     callback.progressValuesChanged( 100 );
 

@@ -37,7 +37,7 @@ namespace MucProtocol
                 byte[] returnValue = new byte[arrayA.Length + arrayB.Length];
 
                 Buffer.BlockCopy( arrayA, 0, returnValue, 0, arrayA.Length );
-                Buffer.BlockCopy( arrayB, 0, returnValue, arrayA.Length - 1, arrayB.Length );
+                Buffer.BlockCopy( arrayB, 0, returnValue, arrayA.Length, arrayB.Length );
 
                 return returnValue;
             }

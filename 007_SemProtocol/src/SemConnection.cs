@@ -243,6 +243,10 @@ namespace SemProtocol
 
             if (callback.isCanceled())
             {
+                try {
+                    disconnect();
+                }
+                catch (Exception e) {}
                 return null;
             }
             callback.progressChanged(2);
@@ -267,6 +271,10 @@ namespace SemProtocol
             {
                 callback.progressChanged(5);
                 if (callback.isCanceled()) {
+                    try {
+                        disconnect();
+                    }
+                    catch (Exception e) {}
                     return null;
                 }
                 cap = getMemoryFillLevel();
@@ -300,6 +308,10 @@ namespace SemProtocol
                 List<byte> result = new List<byte>();
                 if (callback.isCanceled())
                 {
+                    try {
+                        disconnect();
+                    }
+                    catch (Exception e) {}
                     return null;
                 }
                  
@@ -370,6 +382,11 @@ namespace SemProtocol
                             p = zaehler * 100 / cap;
                             if (callback.isCanceled())
                             {
+                                ftdi.SetDataCharacteristics(FTD2XX_NET.FTDI.FT_DATA_BITS.FT_BITS_7, FTD2XX_NET.FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTD2XX_NET.FTDI.FT_PARITY.FT_PARITY_EVEN);
+                                try {
+                                    disconnect();
+                                }
+                                catch (Exception e) {}
                                 return null;
                             }
                             if (p > letzterFortschritt)
@@ -679,6 +696,10 @@ namespace SemProtocol
 
                         if (callback.isCanceled())
                         {
+                            try {
+                                disconnect();
+                            }
+                            catch (Exception e) {}
                             return null;
                         }
                         // A read returning zero bytes, i.e. 1 s of silence under the timeout set
