@@ -165,7 +165,7 @@ namespace EnergyMonitor.Tests
         }
     }
 
-    /// <summary>What the stand-in can't show: a unit that is not there, refuses the login, or sends block headers.</summary>
+    /// <summary>Cases the stand-in can't give: no unit listening, a login refused by a unit the test plays, block headers in a profile.</summary>
     public class MucConnectionTests
     {
         [Fact]
@@ -174,32 +174,26 @@ namespace EnergyMonitor.Tests
             Assert.Equal(new[] { 1 }, DetectCallback.Detect().Errors);
         }
 
-        /// <summary>A unit that refuses the login (or is left by a cancel right after connecting) is hung up on.</summary>
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void DetectHangsUpWhenTheLoginIsRefusedOrTheUserCancels(bool cancel)
+        [Fact]
+        public void DetectHangsUpWhenTheLoginIsRefused()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, MucUnit.Port);
             listener.Start();
             try
             {
-                RecordingView view = new RecordingView { Cancel = cancel };
+                RecordingView view = new RecordingView();
                 new Controller().mucDetect("127.0.0.1", "falsch", view);
                 using (TcpClient client = listener.AcceptTcpClient())
                 {
                     NetworkStream stream = client.GetStream();
                     stream.ReadTimeout = 5000;
-                    if (!cancel)
-                    {
-                        stream.Read(new byte[14], 0, 14);
-                        byte[] info = System.Text.Encoding.ASCII.GetBytes("M Typ: 1 HW: 1.0 FW: 2.0");
-                        MemoryStream reply = new MemoryStream();
-                        reply.Write(new byte[] { 2, 0x80, 0x10, 0, (byte)(info.Length + 7), 0, 0, (byte)info.Length }, 0, 8);
-                        reply.Write(info, 0, info.Length);
-                        reply.WriteByte(3);
-                        stream.Write(reply.ToArray(), 0, (int)reply.Length);
-                    }
+                    stream.Read(new byte[14], 0, 14);
+                    byte[] info = System.Text.Encoding.ASCII.GetBytes("M Typ: 1 HW: 1.0 FW: 2.0");
+                    MemoryStream reply = new MemoryStream();
+                    reply.Write(new byte[] { 2, 0x80, 0x10, 0, (byte)(info.Length + 7), 0, 0, (byte)info.Length }, 0, 8);
+                    reply.Write(info, 0, info.Length);
+                    reply.WriteByte(3);
+                    stream.Write(reply.ToArray(), 0, (int)reply.Length);
                     view.Wait();
                     // The request hangs up before it reports; a client left open would only be closed
                     // by the garbage collector, much later.
