@@ -123,6 +123,18 @@ namespace EnergyMonitor.Tests
         }
 
         [Fact]
+        public void OlderLayoutKeepsAProfileThatAnEmptyOneWouldReplaceAndStaysUsable()
+        {
+            Datenbank old = OldDatabase("old", new double[] { 5.5 }, 900);
+            using (new MessageBoxCloser())
+            {
+                old.speichern(new Lastgang(), "old");
+                Assert.Equal(new[] { 5.5 }, old.laden("old", new Lastgang()).List1);
+            }
+            Assert.Equal(new[] { "old" }, old.uebersicht());
+        }
+
+        [Fact]
         public void EmptyOlderDatabaseIsReplacedByANewOne()
         {
             OldDatabase("old", new double[] { 1 }, 900).loeschen("old");

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -194,32 +192,6 @@ namespace EnergyMonitor.Tests
             zweiter.Timestamp.AddRange(new long[] { 5000, 5900 });
             zweiter.List1.AddRange(new double[] { 3, 4 });
             Assert.Equal(new long[] { 0, 900, 1800, 2700 }, erster.anhaengen(zweiter).Timestamp);
-        }
-
-        [Fact]
-        public void OlderProfileDatabaseKeepsAProfileThatAnEmptyOneWouldReplaceAndStaysUsable()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            try
-            {
-                Datenbank datenbank = new Datenbank();
-                typeof(Datenbank).GetField("datenDatei", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(datenbank, Path.Combine(folder, "database.db"));
-                Lastgang lastgang = new Lastgang();
-                lastgang.List1.Add(5.5);
-                lastgang.Timestamp.Add(900);
-                datenbank.speichern(lastgang, "alt");
-                using (new MessageBoxCloser())
-                {
-                    datenbank.speichern(new Lastgang(), "alt");
-                    Assert.Equal(new[] { 5.5 }, datenbank.laden("alt", new Lastgang()).List1);
-                }
-                Assert.Equal(new[] { "alt" }, datenbank.uebersicht());
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
         }
 
         [Fact]
