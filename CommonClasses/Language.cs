@@ -37,18 +37,17 @@ namespace CommonClasses
 
 		public static String getLicenseText()
 		{
-			String code = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+			String folder = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 			// LocalPath turns the CodeBase URI into the folder's file path. The English licence
 			// file is opened first and stays the choice if no language matches.
-			StreamReader sr = new StreamReader(Path.Combine(code, "license_English.txt"), Encoding.Default);
-			Thread t = Thread.CurrentThread;
+			StreamReader sr = new StreamReader(Path.Combine(folder, "license_English.txt"), Encoding.Default);
 			String currentLanguage = currentUICulture.Name.Substring(0, 2);
 			if (currentLanguage.Equals("de"))
-				sr = new StreamReader(Path.Combine(code, "license_German.txt"), Encoding.Default);
+				sr = new StreamReader(Path.Combine(folder, "license_German.txt"), Encoding.Default);
 			else if (currentLanguage.Equals("en"))
-				sr = new StreamReader(Path.Combine(code, "license_English.txt"), Encoding.Default);
+				sr = new StreamReader(Path.Combine(folder, "license_English.txt"), Encoding.Default);
 			else if (currentLanguage.Equals("fr"))
-				sr = new StreamReader(Path.Combine(code, "license_French.txt"), Encoding.Default);
+				sr = new StreamReader(Path.Combine(folder, "license_French.txt"), Encoding.Default);
 
 
 			String license = sr.ReadToEnd();
