@@ -97,17 +97,17 @@ namespace HEMController
         /// </summary>
         public static void parseHeaderRow(List<byte> rawData, ref int actualIndex, out long timestamp, out byte status, out byte interval, out int valueRowCount)
         {
-            String year = getNextValue(rawData, ref actualIndex);
+            String timeString = getNextValue(rawData, ref actualIndex);
             // The time field starts one character in and carries a two-digit year, taken as 20yy.
-            Int32 yearLong = 2000 + int.Parse(year.Substring(1, 2));
-            Int32 monthLong = int.Parse(year.Substring(3, 2));
-            Int32 dayLong = int.Parse(year.Substring(5, 2));
+            Int32 year = 2000 + int.Parse(timeString.Substring(1, 2));
+            Int32 month = int.Parse(timeString.Substring(3, 2));
+            Int32 day = int.Parse(timeString.Substring(5, 2));
 
-            Int32 hourLong = int.Parse(year.Substring(7, 2));
-            Int32 minuteLong = int.Parse(year.Substring(9, 2));
-            Int32 secondLong = int.Parse(year.Substring(11, 2));
+            Int32 hour = int.Parse(timeString.Substring(7, 2));
+            Int32 minute = int.Parse(timeString.Substring(9, 2));
+            Int32 second = int.Parse(timeString.Substring(11, 2));
 
-            DateTime time = new DateTime(yearLong, monthLong, dayLong, hourLong, minuteLong, secondLong);
+            DateTime time = new DateTime(year, month, day, hour, minute, second);
 
             // The meter's time is taken as local time and converted to Unix seconds.
             time = time.ToUniversalTime();
@@ -168,7 +168,7 @@ namespace HEMController
             int actualIndex = 1;
 
             long startTimestamp = 0;
-            long timestamp = 0;
+            long expectedTimestamp = 0;
 
             Byte status = 0;
             Byte interval = 0;
@@ -179,7 +179,7 @@ namespace HEMController
             List<double> powers = new List<double>();
             List<double> currents = new List<double>();
             List<double> voltages = new List<double>();
-            List<double> idlePower = new List<double>();
+            List<double> idlePowers = new List<double>();
 
             List<long> timestamps = new List<long>();
 
@@ -195,7 +195,7 @@ namespace HEMController
                 {
                     // A new header more than two minutes after the expected next time, with these
                     // status bits, starts a new part.
-                    if (timestamp > 0 && startTimestamp - timestamp > 2 * 60 && (status & 0x8) != 0x8 && (status & 0x40) == 0x40)
+                    if (expectedTimestamp > 0 && startTimestamp - expectedTimestamp > 2 * 60 && (status & 0x8) != 0x8 && (status & 0x40) == 0x40)
                     {
                         // A part index marks the last sample of a part. If the previous part held
                         // only one sample, that sample is dropped instead of opening a new part.
@@ -210,7 +210,7 @@ namespace HEMController
                             voltages.RemoveAt(voltages.Count - 1);
                             if (valueRowCount > 3)
                             {
-                                idlePower.RemoveAt(idlePower.Count - 1);
+                                idlePowers.RemoveAt(idlePowers.Count - 1);
                             }
                             timestamps.RemoveAt(timestamps.Count - 1);
                         }
@@ -224,7 +224,7 @@ namespace HEMController
                     voltages.Add(values[2]);
                     if (valueRowCount > 3)
                     {
-                        idlePower.Add(values[3]);
+                        idlePowers.Add(values[3]);
                     }
                     timestamps.Add(startTimestamp);
 
@@ -232,7 +232,7 @@ namespace HEMController
                     // Each value row advances the time by one interval; example: interval 15 adds
                     // 900 seconds.
                     startTimestamp += interval * 60;
-                    timestamp = startTimestamp;
+                    expectedTimestamp = startTimestamp;
                 }
                 gotoNextLine(rawData, ref actualIndex);
             }
@@ -245,7 +245,7 @@ namespace HEMController
                 voltages.RemoveAt(voltages.Count - 1);
                 if (valueRowCount > 3)
                 {
-                    idlePower.RemoveAt(idlePower.Count - 1);
+                    idlePowers.RemoveAt(idlePowers.Count - 1);
                 }
                 timestamps.RemoveAt(timestamps.Count - 1);
             }
@@ -257,11 +257,11 @@ namespace HEMController
             }
 
             // All profiles share the same timestamp and part index lists.
-            Profile powerProfile = new Profile(new UnitDlms((byte)27), 1, 0, 
+            Profile powerProfile = new Profile(new UnitDlms(27), 1, 0, 
                 Language.getString("semProfilePower"), powers, timestamps, partIndices);
-            Profile currentProfile = new Profile(new UnitDlms((byte)33), 1, 1, 
+            Profile currentProfile = new Profile(new UnitDlms(33), 1, 1, 
                 Language.getString("semProfileCurrent"), currents, timestamps, partIndices);
-            Profile voltageProfile = new Profile(new UnitDlms((byte)35), 1, 2, 
+            Profile voltageProfile = new Profile(new UnitDlms(35), 1, 2, 
                 Language.getString("semProfileVoltage"), voltages, timestamps, partIndices);
 
             profileSlot.addProfile(powerProfile);
@@ -270,8 +270,8 @@ namespace HEMController
 
             if (valueRowCount > 3)
             {
-                Profile idlePowerProfile = new Profile(new UnitDlms((byte)29), 1, 3, 
-                    Language.getString("semProfileIdlePower"), idlePower, timestamps, partIndices);
+                Profile idlePowerProfile = new Profile(new UnitDlms(29), 1, 3, 
+                    Language.getString("semProfileIdlePower"), idlePowers, timestamps, partIndices);
 
                 profileSlot.addProfile(idlePowerProfile);
             }
@@ -326,7 +326,7 @@ namespace HEMController
             List<uint> partIndices = profileSlot.Profiles[0].PartIndices;
             List<long> timestamps = profileSlot.Profiles[0].Timestamps;
 
-            List<DateTime> endParts = new List<DateTime>();
+            List<DateTime> partStartTimes = new List<DateTime>();
 
             // Builds the start time of each part in local time: the first sample, then the sample
             // after each part index.
@@ -338,7 +338,7 @@ namespace HEMController
                 universalTime = universalTime.AddSeconds(timestamps[0]);
                 localTime = universalTime.ToLocalTime();
 
-                endParts.Add(localTime);
+                partStartTimes.Add(localTime);
 
                 for (int i = 0; i < partIndices.Count; ++i)
                 {
@@ -346,17 +346,17 @@ namespace HEMController
                     universalTime = universalTime.AddSeconds(timestamps[(int)partIndices[i] + 1]);
                     localTime = universalTime.ToLocalTime();
 
-                    endParts.Add(localTime);
+                    partStartTimes.Add(localTime);
                 }
             }
 
-            object column = callbackView.readoutFinished(endParts);
+            object selectedPart = callbackView.readoutFinished(partStartTimes);
 
-            if (column != null)
+            if (selectedPart != null)
             {
                 // The view returns a one-based part number; 0 keeps every part and null discards
                 // the readout.
-                int index = (int)column - 1;
+                int index = (int)selectedPart - 1;
 
                 if (index >= 0)
                 {

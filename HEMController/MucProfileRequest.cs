@@ -207,10 +207,10 @@ namespace HEMController
             }
 
             // The view decides whether to keep the readout; a false result discards it.
-            bool status = (bool)callbackView.readoutFinished(null);
-            Console.WriteLine("\nStatus: " + status);
+            bool keepReadout = (bool)callbackView.readoutFinished(null);
+            Console.WriteLine("\nStatus: " + keepReadout);
 
-            if (status)
+            if (keepReadout)
             {
                 Profile profile = new Profile(rawProfileData.Unit, mucValues.getMedium(profileIndex), (byte)profileIndex, 
                     mucValues.getMediumString(profileIndex), rawProfileData.ProfileValues, rawProfileData.Timestamps, rawProfileData.PartIndices);
