@@ -65,7 +65,7 @@ namespace SemProtocol
                 return null;
             }
 
-            List<string> buf = new List<string>();
+            List<string> serialNumbers = new List<string>();
             for (int i = 0; i < ftdiDeviceList.Length; i++)
             {
                 // A node whose serial number cannot be read is skipped rather than aborting the
@@ -73,13 +73,13 @@ namespace SemProtocol
                 try {
                     if (ftdiDeviceList[i].SerialNumber != "")
                     {
-                        buf.Add(ftdiDeviceList[i].SerialNumber);
+                        serialNumbers.Add(ftdiDeviceList[i].SerialNumber);
                     }
                 }
                 catch {}
             }
 
-            return buf.ToArray();
+            return serialNumbers.ToArray();
         }
 
         // connect to device with given serial Number
@@ -109,8 +109,8 @@ namespace SemProtocol
         // requests programming mode
         public void programmingMode()
         {
-            uint ftBytesToWrite = 0;
-            this.ftdi.Write("/?!\r\n", 5, ref ftBytesToWrite);
+            uint ftBytesWritten = 0;
+            this.ftdi.Write("/?!\r\n", 5, ref ftBytesWritten);
 
             // t[B]>=200
             Thread.Sleep(200);
@@ -138,9 +138,7 @@ namespace SemProtocol
             }
             else
             {
-                ASCIIEncoding ascii = new ASCIIEncoding();
-                
-                Console.WriteLine("\n\n" + ascii.GetString(buffer));
+                Console.WriteLine("\n\n" + new ASCIIEncoding().GetString(buffer));
                 // requestProfile turns this into error code 3.
                 throw new Exception();
             }
@@ -149,7 +147,7 @@ namespace SemProtocol
             data[4] = 0x0d;
             data[5] = 0x0a;
 
-            this.ftdi.Write(data, 6, ref ftBytesToWrite);
+            this.ftdi.Write(data, 6, ref ftBytesWritten);
             // Only one byte is read back, into the same buffer, so buffer[4] below still holds the
             // identification byte from the first read.
             this.ftdi.Read(buffer, 1, ref ftBytesReceived);
@@ -176,13 +174,13 @@ namespace SemProtocol
         {
             try
             {
-                uint ftBytesToWrite = 0;
+                uint ftBytesTransferred = 0;
                 byte[] dataToWrite = new byte[14];
                 byte[] buffer = new byte[20];
 
                 // Drains whatever is still pending from the mode switch, so the reply below starts
                 // with the answer to this request.
-                this.ftdi.Read(buffer, 20, ref ftBytesToWrite);
+                this.ftdi.Read(buffer, 20, ref ftBytesTransferred);
 
                 dataToWrite[0] = 0x01;
                 dataToWrite[1] = 0x52;
@@ -199,14 +197,14 @@ namespace SemProtocol
                 dataToWrite[12] = 0x29;
                 dataToWrite[13] = 0x03;
 
-                this.ftdi.Write(dataToWrite, 14, ref ftBytesToWrite);
+                this.ftdi.Write(dataToWrite, 14, ref ftBytesTransferred);
 
                 // The reply is read once after 250 ms; a reply arriving later or longer than 20
                 // bytes is not seen.
                 Thread.Sleep(T_SLEEP);
 
                 uint ftBytesReceived = 0;
-                string cap = "";
+                string digits = "";
                 this.ftdi.Read(buffer, 20, ref ftBytesReceived);
                 int i = 0;
 
@@ -218,13 +216,13 @@ namespace SemProtocol
                 i++;
                 while (buffer[i] >= '0' && buffer[i] <= '9')
                 {
-                    cap += ((char)buffer[i]).ToString();
+                    digits += ((char)buffer[i]).ToString();
                     i++;
                 }
 
                 // Parsing no digits throws, and any failure here surfaces as a bare Exception that
                 // requestProfile maps to error code 4.
-                return int.Parse(cap);
+                return int.Parse(digits);
             }
             catch (Exception e)
             {
@@ -266,7 +264,7 @@ namespace SemProtocol
                 throw new Exception();
             }
             
-            int cap = 0;
+            int fillLevel = 0;
             try
             {
                 callback.progressChanged(5);
@@ -277,7 +275,7 @@ namespace SemProtocol
                     catch (Exception e) {}
                     return null;
                 }
-                cap = getMemoryFillLevel();
+                fillLevel = getMemoryFillLevel();
             }
             catch (Exception e)
             {
@@ -289,9 +287,9 @@ namespace SemProtocol
                 callback.errorOccurred(4);
                 throw new Exception();
             }
-            // An empty memory is rejected before any division by cap in the progress calculations
+            // An empty memory is rejected before any division by fillLevel in the progress calculations
             // below.
-            if (cap == 0)
+            if (fillLevel == 0)
             {
                 try {
                     disconnect();
@@ -315,32 +313,32 @@ namespace SemProtocol
                     return null;
                 }
                  
-                byte[] datacache = new byte[14];
+                byte[] dataToWrite = new byte[14];
                 if (deviceType.Equals(DeviceType.SEM16PLUS))
                 {
-                    datacache[0] = 0x01;
-                    datacache[1] = 0x52;
-                    datacache[2] = 0x31;
-                    datacache[3] = 0x02;
-                    datacache[4] = 0x31;
-                    datacache[5] = 0x33;
-                    datacache[6] = 0x34;
-                    datacache[7] = 0x2e;
-                    datacache[8] = 0x31;
-                    datacache[9] = 0x32;
-                    datacache[10] = 0x38;
-                    datacache[11] = 0x28;
-                    datacache[12] = 0x29;
-                    datacache[13] = 0x03;
-                    uint ftBytesToWrite = 0;
+                    dataToWrite[0] = 0x01;
+                    dataToWrite[1] = 0x52;
+                    dataToWrite[2] = 0x31;
+                    dataToWrite[3] = 0x02;
+                    dataToWrite[4] = 0x31;
+                    dataToWrite[5] = 0x33;
+                    dataToWrite[6] = 0x34;
+                    dataToWrite[7] = 0x2e;
+                    dataToWrite[8] = 0x31;
+                    dataToWrite[9] = 0x32;
+                    dataToWrite[10] = 0x38;
+                    dataToWrite[11] = 0x28;
+                    dataToWrite[12] = 0x29;
+                    dataToWrite[13] = 0x03;
+                    uint ftBytesTransferred = 0;
 
                     // The request is sent one byte at a time with a 1 ms pause after each byte.
                     for (int i = 0; i < 14; i++)
                     {
-                        byte[] b = new byte[1];
-                        b[0] = datacache[i];
+                        byte[] singleByte = new byte[1];
+                        singleByte[0] = dataToWrite[i];
 
-                        ftdi.Write(b, 1, ref ftBytesToWrite);
+                        ftdi.Write(singleByte, 1, ref ftBytesTransferred);
 
                         Thread.Sleep(1);
                     }
@@ -348,7 +346,7 @@ namespace SemProtocol
                     Thread.Sleep(50);
 
                     byte[] sync = new byte[10];
-                    ftdi.Read(sync, 2, ref ftBytesToWrite);
+                    ftdi.Read(sync, 2, ref ftBytesTransferred);
                     // The binary dump is received with 8 data bits and no parity; every exit
                     // through the catch below switches back to 7E1.
                     ftdi.SetDataCharacteristics(FTD2XX_NET.FTDI.FT_DATA_BITS.FT_BITS_8, FTD2XX_NET.FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTD2XX_NET.FTDI.FT_PARITY.FT_PARITY_NONE);
@@ -356,30 +354,30 @@ namespace SemProtocol
                     byte[] rec = new byte[200];
 
                     DateTime d = DateTime.Now;
-                    long t = d.Ticks;
+                    long lastByteTicks = d.Ticks;
                     int zaehler = 0;
                     // A meter sending more than 131702 bytes overruns this array; the
                     // IndexOutOfRangeException is reported as error 4.
                     byte[] memoryCache = new byte[131702]; // 35 * 3762 + 32
 
-                    int p = 0;
+                    int fortschritt = 0;
                     int letzterFortschritt = 0;
                     callback.progressChanged(10);
                     do
                     {
-                        ftdi.Read(rec, 1, ref ftBytesToWrite).ToString();
+                        ftdi.Read(rec, 1, ref ftBytesTransferred);
 
                         // The 1 s idle timer restarts only when a byte arrives, so the loop ends 1
                         // s after the last byte.
-                        if (ftBytesToWrite >= 1)
+                        if (ftBytesTransferred >= 1)
                         {
                             d = DateTime.Now;
-                            t = d.Ticks;
-                            memoryCache[zaehler++] = (byte)rec[0];
+                            lastByteTicks = d.Ticks;
+                            memoryCache[zaehler++] = rec[0];
 
-                            // Maps the share of cap received onto the range 10 to 100, e.g. cap
-                            // 2000 and 1000 bytes give p 50 and progress 55.
-                            p = zaehler * 100 / cap;
+                            // Maps the share of the fill level received onto the range 10 to 100, e.g. a
+                            // fill level of 2000 and 1000 bytes give fortschritt 50 and progress 55.
+                            fortschritt = zaehler * 100 / fillLevel;
                             if (callback.isCanceled())
                             {
                                 ftdi.SetDataCharacteristics(FTD2XX_NET.FTDI.FT_DATA_BITS.FT_BITS_7, FTD2XX_NET.FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTD2XX_NET.FTDI.FT_PARITY.FT_PARITY_EVEN);
@@ -389,21 +387,21 @@ namespace SemProtocol
                                 catch (Exception e) {}
                                 return null;
                             }
-                            if (p > letzterFortschritt)
+                            if (fortschritt > letzterFortschritt)
                             {
-                                callback.progressChanged(p * 90 / 100 + 10);
-                                letzterFortschritt = p;
+                                callback.progressChanged(fortschritt * 90 / 100 + 10);
+                                letzterFortschritt = fortschritt;
                             }
                         }
                         d = DateTime.Now;
                     }
-                    while ((d.Ticks - t) < TIMEOUT);
+                    while ((d.Ticks - lastByteTicks) < TIMEOUT);
 
                     ftdi.SetDataCharacteristics(FTD2XX_NET.FTDI.FT_DATA_BITS.FT_BITS_7, FTD2XX_NET.FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTD2XX_NET.FTDI.FT_PARITY.FT_PARITY_EVEN);
 
                     // Receiving fewer bytes than the fill level reported is treated as a failed
                     // transfer.
-                    if (zaehler < cap)
+                    if (zaehler < fillLevel)
                     {
                         throw new Exception();
                     }
@@ -418,7 +416,7 @@ namespace SemProtocol
                     // record.
                     int index = 0;
                     result.Add((byte)0x02);
-                    while (index < zaehler && index < cap)
+                    while (index < zaehler && index < fillLevel)
                     {
                         
                         // A record starting with 0xEA is 9 bytes, the marker plus four 16-bit
@@ -433,14 +431,14 @@ namespace SemProtocol
                             // written as "0030.0".
                             x += memoryCache[index++] << 8;
                             x += memoryCache[index++];
-                            string accum = x.ToString("00000");
+                            string digits = x.ToString("00000");
 
-                            result.Add((byte)accum[0]);
-                            result.Add((byte)accum[1]);
-                            result.Add((byte)accum[2]);
-                            result.Add((byte)accum[3]);
+                            result.Add((byte)digits[0]);
+                            result.Add((byte)digits[1]);
+                            result.Add((byte)digits[2]);
+                            result.Add((byte)digits[3]);
                             result.Add((byte)'.');
-                            result.Add((byte)accum[4]);
+                            result.Add((byte)digits[4]);
                             result.Add((byte)0x29);
 
                             result.Add((byte)0x28);
@@ -450,13 +448,13 @@ namespace SemProtocol
                             x += memoryCache[index++];
 
                             // This value keeps three decimals, so 300 is written as "00.300".
-                            accum = x.ToString("00000");
-                            result.Add((byte)accum[0]);
-                            result.Add((byte)accum[1]);
+                            digits = x.ToString("00000");
+                            result.Add((byte)digits[0]);
+                            result.Add((byte)digits[1]);
                             result.Add((byte)'.');
-                            result.Add((byte)accum[2]);
-                            result.Add((byte)accum[3]);
-                            result.Add((byte)accum[4]);
+                            result.Add((byte)digits[2]);
+                            result.Add((byte)digits[3]);
+                            result.Add((byte)digits[4]);
 
                             result.Add((byte)0x29);
                             result.Add((byte)0x28);
@@ -468,13 +466,13 @@ namespace SemProtocol
                             x += (memoryCache[index++] & 0x7F) << 8;
                             x += memoryCache[index++];
 
-                            accum = x.ToString("00000");
-                            result.Add((byte)accum[0]);
-                            result.Add((byte)accum[1]);
-                            result.Add((byte)accum[2]);
-                            result.Add((byte)accum[3]);
+                            digits = x.ToString("00000");
+                            result.Add((byte)digits[0]);
+                            result.Add((byte)digits[1]);
+                            result.Add((byte)digits[2]);
+                            result.Add((byte)digits[3]);
                             result.Add((byte)'.');
-                            result.Add((byte)accum[4]);
+                            result.Add((byte)digits[4]);
                             result.Add((byte)0x29);
 
                             x = 0;
@@ -485,43 +483,43 @@ namespace SemProtocol
                             if (!negative)
                             {
                                 result.Add((byte)0x28);
-                                accum = x.ToString("00000");
-                                result.Add((byte)accum[0]);
-                                result.Add((byte)accum[1]);
-                                result.Add((byte)accum[2]);
-                                result.Add((byte)accum[3]);
+                                digits = x.ToString("00000");
+                                result.Add((byte)digits[0]);
+                                result.Add((byte)digits[1]);
+                                result.Add((byte)digits[2]);
+                                result.Add((byte)digits[3]);
                                 result.Add((byte)'.');
-                                result.Add((byte)accum[4]);
+                                result.Add((byte)digits[4]);
                                 result.Add((byte)0x29);
                                 result.Add((byte)0x28);
-                                accum = 0.ToString("00000");
-                                result.Add((byte)accum[0]);
-                                result.Add((byte)accum[1]);
-                                result.Add((byte)accum[2]);
-                                result.Add((byte)accum[3]);
+                                digits = 0.ToString("00000");
+                                result.Add((byte)digits[0]);
+                                result.Add((byte)digits[1]);
+                                result.Add((byte)digits[2]);
+                                result.Add((byte)digits[3]);
                                 result.Add((byte)'.');
-                                result.Add((byte)accum[4]);
+                                result.Add((byte)digits[4]);
                                 result.Add((byte)0x29);
                             }
                             else
                             {
                                 result.Add((byte)0x28);
-                                accum = 0.ToString("00000");
-                                result.Add((byte)accum[0]);
-                                result.Add((byte)accum[1]);
-                                result.Add((byte)accum[2]);
-                                result.Add((byte)accum[3]);
+                                digits = 0.ToString("00000");
+                                result.Add((byte)digits[0]);
+                                result.Add((byte)digits[1]);
+                                result.Add((byte)digits[2]);
+                                result.Add((byte)digits[3]);
                                 result.Add((byte)'.');
-                                result.Add((byte)accum[4]);
+                                result.Add((byte)digits[4]);
                                 result.Add((byte)0x29);
                                 result.Add((byte)0x28);
-                                accum = x.ToString("00000");
-                                result.Add((byte)accum[0]);
-                                result.Add((byte)accum[1]);
-                                result.Add((byte)accum[2]);
-                                result.Add((byte)accum[3]);
+                                digits = x.ToString("00000");
+                                result.Add((byte)digits[0]);
+                                result.Add((byte)digits[1]);
+                                result.Add((byte)digits[2]);
+                                result.Add((byte)digits[3]);
                                 result.Add((byte)'.');
-                                result.Add((byte)accum[4]);
+                                result.Add((byte)digits[4]);
                                 result.Add((byte)0x29);
 
                             }
@@ -572,17 +570,17 @@ namespace SemProtocol
                             // This byte is written as two hex digits, the next one in plain
                             // decimal with one or two digits, so a value of 100 or more is cut to
                             // two digits.
-                            string xxx = memoryCache[index++].ToString("X2");
-                            result.Add((byte)xxx[0]);
-                            result.Add((byte)xxx[1]);
+                            string hexDigits = memoryCache[index++].ToString("X2");
+                            result.Add((byte)hexDigits[0]);
+                            result.Add((byte)hexDigits[1]);
                             result.Add((byte)0x29);
 
                             result.Add((byte)0x28);
-                            string go0 = memoryCache[index++].ToString();
-                            result.Add((byte)go0[0]);
-                            if (go0.Length > 1)
+                            string decimalDigits = memoryCache[index++].ToString();
+                            result.Add((byte)decimalDigits[0]);
+                            if (decimalDigits.Length > 1)
                             {
-                                result.Add((byte)go0[1]);
+                                result.Add((byte)decimalDigits[1]);
                             }
                             result.Add((byte)0x29);
 
@@ -661,37 +659,37 @@ namespace SemProtocol
                     // Drains the 20-byte buffer before sending the request so the received data
                     // starts with the reply.
                     byte[] rec = new byte[20];
-                    uint ftBytesToWrite = 0;
-                    ftdi.Read(rec, 20, ref ftBytesToWrite);
+                    uint ftBytesTransferred = 0;
+                    ftdi.Read(rec, 20, ref ftBytesTransferred);
 
-                    datacache[0] = 0x01;
-                    datacache[1] = 0x52;
-                    datacache[2] = 0x35;
-                    datacache[3] = 0x02;
-                    datacache[4] = 0x50;
-                    datacache[5] = 0x2e;
-                    datacache[6] = 0x30;
-                    datacache[7] = 0x31;
-                    datacache[8] = 0x28;
-                    datacache[9] = 0x3b;
-                    datacache[10] = 0x29;
-                    datacache[11] = 0x03;
+                    dataToWrite[0] = 0x01;
+                    dataToWrite[1] = 0x52;
+                    dataToWrite[2] = 0x35;
+                    dataToWrite[3] = 0x02;
+                    dataToWrite[4] = 0x50;
+                    dataToWrite[5] = 0x2e;
+                    dataToWrite[6] = 0x30;
+                    dataToWrite[7] = 0x31;
+                    dataToWrite[8] = 0x28;
+                    dataToWrite[9] = 0x3b;
+                    dataToWrite[10] = 0x29;
+                    dataToWrite[11] = 0x03;
 
-                    ftdi.Write(datacache, 12, ref ftBytesToWrite);
+                    ftdi.Write(dataToWrite, 12, ref ftBytesTransferred);
 
                     Thread.Sleep(205);
-                    int p = 0;
+                    int fortschritt = 0;
                     int letzterFortschritt = 0;
                     callback.progressChanged(10);
                     do
                     {
                         // The final size is not known here, so progress assumes about five text
                         // bytes per byte of fill level.
-                        p = result.Count * 100 / (cap * 5);
-                        if (p > letzterFortschritt)
+                        fortschritt = result.Count * 100 / (fillLevel * 5);
+                        if (fortschritt > letzterFortschritt)
                         {
-                            callback.progressChanged(p * 90 / 100 + 10);
-                            letzterFortschritt = p;
+                            callback.progressChanged(fortschritt * 90 / 100 + 10);
+                            letzterFortschritt = fortschritt;
                         }
 
                         if (callback.isCanceled())
@@ -704,14 +702,14 @@ namespace SemProtocol
                         }
                         // A read returning zero bytes, i.e. 1 s of silence under the timeout set
                         // in connect, ends the transfer.
-                        ftdi.Read(rec, 1000, ref ftBytesToWrite);
+                        ftdi.Read(rec, 1000, ref ftBytesTransferred);
 
-                        for (long i = 0; i < ftBytesToWrite; i++)
+                        for (long i = 0; i < ftBytesTransferred; i++)
                         {
                             result.Add(rec[i]);
                         }
                     }
-                    while (ftBytesToWrite != 0);
+                    while (ftBytesTransferred != 0);
 
                     try
                     {
@@ -770,42 +768,42 @@ namespace SemProtocol
             dataToWrite[1] = 0x42;
             dataToWrite[2] = 0x30;
             dataToWrite[3] = 0x03;
-            byte[] data2 = new byte[1];
+            byte[] singleByte = new byte[1];
 
             long[] zeiten = new long[4];
-            long j;
-            uint ftBytesToWrite;
+            long previousMicros;
+            uint ftBytesWritten;
             DateTime d = DateTime.Now;
-            j = d.Ticks / 10;
+            previousMicros = d.Ticks / 10;
 
 
-            ftBytesToWrite = 0;
+            ftBytesWritten = 0;
 
             // The four-byte close sequence is sent twice, each byte followed by a busy wait.
             for (int p = 0; p < 2; p++) {
                 for (int i = 0; i < 4; i++)
                 {
-                    data2[0] = dataToWrite[i];
+                    singleByte[0] = dataToWrite[i];
 
-                    this.ftdi.Write(data2, 1, ref ftBytesToWrite);
+                    this.ftdi.Write(singleByte, 1, ref ftBytesWritten);
 
 
 
                     d = DateTime.Now;
-                    long w = d.Ticks;
+                    long waitStartTicks = d.Ticks;
                     // Busy-waits 10,000 ticks, i.e. 1 ms, because Thread.Sleep is too coarse for
                     // this spacing.
                     do
                     {
                         d = DateTime.Now;
-                    } while ((d.Ticks - w) < 10000);
+                    } while ((d.Ticks - waitStartTicks) < 10000);
 
                     d = DateTime.Now;
                     // Records the time between bytes in microseconds, ticks divided by 10, for the
                     // console log only.
-                    zeiten[i] = d.Ticks / 10 - j;
+                    zeiten[i] = d.Ticks / 10 - previousMicros;
                     d = DateTime.Now;
-                    j = d.Ticks / 10;
+                    previousMicros = d.Ticks / 10;
                 }
                 for(int u = 0; u < 4; u++)
                 {
