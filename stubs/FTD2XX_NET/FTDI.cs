@@ -1,5 +1,5 @@
 // Stand-in for the FTDI driver's managed wrapper FTD2XX_NET (a device driver, served by no registry).
-// Only the members that 002_EMCore and SemProtocol call. It simulates an adapter with SEM meters
+// Only the members that EMCore and SemProtocol call. It simulates an adapter with SEM meters
 // behind it (SemZaehler.cs), read from the text file named by the environment variable SEM_SIMULATION
 // (e.g. SEM_SIMULATION=stubs/sem-meters.txt). Without the variable or the file it behaves like a
 // machine with no adapter plugged in: zero devices, opening fails.

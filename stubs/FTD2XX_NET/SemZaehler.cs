@@ -1,6 +1,6 @@
 // Part of the FTD2XX_NET stand-in: a simulated SEM meter behind the adapter (see FTDI.cs).
 // The meters come from the file named by SEM_SIMULATION (format: see stubs/sem-meters.txt).
-// Session as SemProtocol and 002_EMCore drive it (IEC 62056-21 style, no BCC):
+// Session as SemProtocol and EMCore drive it (IEC 62056-21 style, no BCC):
 // at 300 baud 7E1 "/?!" CR LF -> "/nzr" + baud character + type + CR LF ('7' SEM16PLUS, '5' SEM16);
 // ACK '0' Z Y CR LF -> ACK, then the rate that Z names (at most the meter's own);
 // SOH R1 STX obis() ETX -> STX (value) ETX; SOH W1 STX obis(value) ETX -> ACK (NAK if not writable);

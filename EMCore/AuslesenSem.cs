@@ -543,7 +543,7 @@ namespace EMCore
          * */
         public EnergyMonitoringApp.Geraet isSEM(string serialNumber)
         {
-            byte[] sendBuffer = new byte[20];
+            byte[] receiveBuffer = new byte[20];
 
             try
             {
@@ -553,7 +553,7 @@ namespace EMCore
                 // Serial settings are 7 data bits, 1 stop bit and even parity. The timeouts are
                 // 1000 ms for reads and 0 for writes. Every identification and command exchange
                 // relies on these settings.
-                sem.SetDataCharacteristics(7, 0, 2);
+                sem.SetDataCharacteristics(FTDI.FT_DATA_BITS.FT_BITS_7, FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTDI.FT_PARITY.FT_PARITY_EVEN);
                 sem.SetTimeouts(1000, 0);
                 // Anfrage für allgemeine Geräteinformationen SEM16 oder SEM16-Plus
                 sem.SetBaudRate(300);
@@ -561,17 +561,17 @@ namespace EMCore
                 Thread.Sleep(200);
                 sem.Write("/?!\r\n", 5, ref countOut);
                 Thread.Sleep(200);
-                sem.Read(sendBuffer, 20, ref countOut);
+                sem.Read(receiveBuffer, 20, ref countOut);
 
                 // The reply must match "/nzr" at bytes 0-3 and "SEM" at bytes 5-7. Byte 4 gives
                 // the type: '5' means SEM16, and any other value means SEM16PLUS. Anything else,
                 // including an open that fails, yields NONE with the port closed.
-                if (sendBuffer[0] == '/' && sendBuffer[1] == 'n' && sendBuffer[2] == 'z' && sendBuffer[3] == 'r' && sendBuffer[5] == 'S' && sendBuffer[6] == 'E' && sendBuffer[7] == 'M')
+                if (receiveBuffer[0] == '/' && receiveBuffer[1] == 'n' && receiveBuffer[2] == 'z' && receiveBuffer[3] == 'r' && receiveBuffer[5] == 'S' && receiveBuffer[6] == 'E' && receiveBuffer[7] == 'M')
                 {
                     // A recognised device is logged off through disconnect(). This adds more than
                     // a second to every positive probe.
                     disconnect();
-                    if (sendBuffer[4] == '5')
+                    if (receiveBuffer[4] == '5')
                     {
                         return EnergyMonitoringApp.Geraet.SEM16;
                     }
@@ -604,7 +604,7 @@ namespace EMCore
             sem.OpenBySerialNumber(serialNumber);
             sem.SetBaudRate(300);
             aktuelleBaudrate = 300;
-            sem.SetDataCharacteristics(7, 0, 2);
+            sem.SetDataCharacteristics(FTDI.FT_DATA_BITS.FT_BITS_7, FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTDI.FT_PARITY.FT_PARITY_EVEN);
             sem.SetTimeouts(1000, 0);
         }
 
@@ -679,7 +679,7 @@ namespace EMCore
                     // arrives as raw binary. Every other exchange uses 7 data bits with even
                     // parity, which is restored below once the transfer has ended.
                     sem.Read(semBuffer, 2, ref countOut);
-                    sem.SetDataCharacteristics(8, 0, 0);
+                    sem.SetDataCharacteristics(FTDI.FT_DATA_BITS.FT_BITS_8, FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTDI.FT_PARITY.FT_PARITY_NONE);
                     semBuffer = new byte[200];
                     startDateTime = DateTime.Now;
                     long lastReceiveTime = startDateTime.Ticks;
@@ -703,23 +703,23 @@ namespace EMCore
                         endDateTime = DateTime.Now;
                     }
                     while (endDateTime.Ticks - lastReceiveTime < 1000000);
-                    sem.SetDataCharacteristics(7, 0, 2);
+                    sem.SetDataCharacteristics(FTDI.FT_DATA_BITS.FT_BITS_7, FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTDI.FT_PARITY.FT_PARITY_EVEN);
                     //Dekodieren der Binärdaten
-                    int i2 = 0;
+                    int readOffset = 0;
                     empfangspuffer.Add(2);
                     //Ausgabe wie von SEM31 erzeugen
-                    while (i2 < semOffset && i2 < memoryFillLevel)
+                    while (readOffset < semOffset && readOffset < memoryFillLevel)
                     {
                         //Statusbyte oder Timestampdatum erkennen und herausfiltern
-                        if (semReadBuffer[i2] == 234)
+                        if (semReadBuffer[readOffset] == 234)
                         {
-                            i2++;
+                            readOffset++;
                             empfangspuffer.Add((byte)'(');
                             int zwischenspeicher = 0x0000; //Für Unterscheidung negativer Zahlen
                             // First value, padded to five digits, with a dot inserted before the
                             // last digit. Example: bytes 0x01 0x2C give 300, which is written as
                             // "00300" and emitted as (0030.0).
-                            zwischenspeicher += (semReadBuffer[i2++] << 8) + semReadBuffer[i2++];
+                            zwischenspeicher += (semReadBuffer[readOffset++] << 8) + semReadBuffer[readOffset++];
                             string inhalt = (zwischenspeicher).ToString("00000");
                             empfangspuffer.Add((byte)inhalt[0]); empfangspuffer.Add((byte)inhalt[1]); empfangspuffer.Add((byte)inhalt[2]); empfangspuffer.Add((byte)inhalt[3]); empfangspuffer.Add((byte)'.'); empfangspuffer.Add((byte)inhalt[4]);
                             empfangspuffer.Add((byte)')');
@@ -727,7 +727,7 @@ namespace EMCore
                             zwischenspeicher = 0x0000;
                             // Second value, with the dot inserted after two digits. Example: 300
                             // is written as "00300" and emitted as (00.300).
-                            zwischenspeicher += (semReadBuffer[i2++] << 8) + semReadBuffer[i2++];
+                            zwischenspeicher += (semReadBuffer[readOffset++] << 8) + semReadBuffer[readOffset++];
                             inhalt = (zwischenspeicher).ToString("00000");
                             empfangspuffer.Add((byte)inhalt[0]); empfangspuffer.Add((byte)inhalt[1]); empfangspuffer.Add((byte)'.'); empfangspuffer.Add((byte)inhalt[2]); empfangspuffer.Add((byte)inhalt[3]); empfangspuffer.Add((byte)inhalt[4]);
                             empfangspuffer.Add((byte)')');
@@ -737,14 +737,14 @@ namespace EMCore
                             // The top bit of the high byte is masked off before the third value is
                             // formatted, so this value stays within 0..32767. It uses the same 4.1
                             // layout as the first value.
-                            zwischenspeicher += ((semReadBuffer[i2++] & 0x7F) << 8) + semReadBuffer[i2++];
+                            zwischenspeicher += ((semReadBuffer[readOffset++] & 0x7F) << 8) + semReadBuffer[readOffset++];
 
                             inhalt = (zwischenspeicher).ToString("00000");
                             empfangspuffer.Add((byte)inhalt[0]); empfangspuffer.Add((byte)inhalt[1]); empfangspuffer.Add((byte)inhalt[2]); empfangspuffer.Add((byte)inhalt[3]); empfangspuffer.Add((byte)'.'); empfangspuffer.Add((byte)inhalt[4]);
                             empfangspuffer.Add((byte)')');
                             // Skips the two trailing bytes of the nine-byte measurement record.
                             // They are not put into the output.
-                            i2 += 2;
+                            readOffset += 2;
 
                         }
                         //Datumsstring
@@ -760,12 +760,12 @@ namespace EMCore
                             // counted from 2000. Each byte is printed with two digits. An invalid
                             // combination makes the DateTime constructor below throw, which aborts
                             // the whole readout.
-                            year = semReadBuffer[i2++].ToString("00");
-                            month = semReadBuffer[i2++].ToString("00");
-                            day = semReadBuffer[i2++].ToString("00");
-                            hour = semReadBuffer[i2++].ToString("00");
-                            minute = semReadBuffer[i2++].ToString("00");
-                            second = semReadBuffer[i2++].ToString("00");
+                            year = semReadBuffer[readOffset++].ToString("00");
+                            month = semReadBuffer[readOffset++].ToString("00");
+                            day = semReadBuffer[readOffset++].ToString("00");
+                            hour = semReadBuffer[readOffset++].ToString("00");
+                            minute = semReadBuffer[readOffset++].ToString("00");
+                            second = semReadBuffer[readOffset++].ToString("00");
 
 
 
@@ -794,24 +794,24 @@ namespace EMCore
 
                             empfangspuffer.Add((byte)'(');
 
-                            // The status byte is rendered as two hex digits. The profile index
+                            // The status byte is rendered as two hex digits. The measuring interval
                             // that follows is written in decimal, and only its first two digits
                             // are kept.
-                            string stateString = semReadBuffer[i2++].ToString("X2");
+                            string stateString = semReadBuffer[readOffset++].ToString("X2");
                             empfangspuffer.Add((byte)stateString[0]);
                             empfangspuffer.Add((byte)stateString[1]);
                             empfangspuffer.Add((byte)')');
 
                             empfangspuffer.Add((byte)'(');
-                            string vIndex = semReadBuffer[i2++].ToString();
-                            empfangspuffer.Add((byte)vIndex[0]);
-                            if (vIndex.Length > 1) empfangspuffer.Add((byte)vIndex[1]);
+                            string messtakt = semReadBuffer[readOffset++].ToString();
+                            empfangspuffer.Add((byte)messtakt[0]);
+                            if (messtakt.Length > 1) empfangspuffer.Add((byte)messtakt[1]);
                             empfangspuffer.Add((byte)')');
 
                             // Everything from here to the end of the line is fixed text. It gives
                             // timestamp lines the same number of bracketed fields as the other
                             // meter type produces. sucheLastgaenge relies on the order: date,
-                            // status, index.
+                            // status, interval.
                             empfangspuffer.Add((byte)'(');
                             empfangspuffer.Add((byte)'3');
                             empfangspuffer.Add((byte)')');
@@ -1380,8 +1380,8 @@ namespace EMCore
         {
             try
             {
-                int interval = 0;
-                int l = 0;
+                int posEnde = 0;
+                int feldNr = 0;
                 //BEstimmung Position im Puffer, wo der erste Wert des Lastprofilsatzes(des ausgewählten Lastgangs) beginnt!                
                 string zwischenspeicher = "";
                 // sucheLpNr is evaluated several times. It returns the first block starting at or
@@ -1391,10 +1391,10 @@ namespace EMCore
                 int posStart = position[sucheLpNr(zeitstempel)];
                 if (sucheLpNr(zeitstempel) < position.Count - 1)
                 {
-                    interval = position[sucheLpNr(zeitstempel) + 1] - 1;
+                    posEnde = position[sucheLpNr(zeitstempel) + 1] - 1;
                 }
-                else interval = (empfangspuffer.Count - 1);
-                for (int i = posStart; i < interval && i < empfangspuffer.Count; i++)
+                else posEnde = (empfangspuffer.Count - 1);
+                for (int i = posStart; i < posEnde && i < empfangspuffer.Count; i++)
                 {
                     //überspringe das Startbyte
                     if (empfangspuffer[i] == 2)
@@ -1421,10 +1421,10 @@ namespace EMCore
                             zwischenspeicher += ((char)empfangspuffer[i]).ToString();
                             i++;
                         }
-                        // Only the first bracketed field of each line is stored, and l resets at
+                        // Only the first bracketed field of each line is stored, and feldNr resets at
                         // CR. With the layout from leseRohdaten, that is the 4.1-formatted first
                         // value.
-                        if (l == 0)
+                        if (feldNr == 0)
                         {
                             LastgangNormiert.Add(string2double(zwischenspeicher));
                             // The timestamp is the block start plus interval minutes times the
@@ -1435,13 +1435,13 @@ namespace EMCore
                             // second.
                             Timestamp.Add((startZeiten[sucheLpNr(zeitstempel)] + ((Intervalle[sucheLpNr(zeitstempel)] * 60) * (Timestamp.Count))) - 1);
                         }
-                        l++;
+                        feldNr++;
                         zwischenspeicher = "";
 
                     }
                     if (empfangspuffer[i] == 13)
                     {
-                        l = 0;
+                        feldNr = 0;
                         i++;
                     }
 
@@ -1474,37 +1474,37 @@ namespace EMCore
             // Waits one second before logging off so any reply still in transit can arrive first.
             // The sign-off frame is SOH 'B' '0' ETX. Each byte goes out on its own, followed by a
             // busy-wait of 10000 ticks, which is one millisecond. The whole frame is sent twice,
-            // 200 ms apart, and only then is the port closed. unixTimes and CRLF only hold the
+            // 200 ms apart, and only then is the port closed. byteAbstaende and letzteZeit only hold the
             // microsecond gaps between bytes for the console log.
             Thread.Sleep(1000);
-            byte[] temparray = new byte[4];
-            temparray[0] = 1;
-            temparray[1] = (byte)'B';
-            temparray[2] = (byte)'0';
-            temparray[3] = 3;
-            byte[] unixtime = new byte[1];
-            long[] unixTimes = new long[4];
+            byte[] abmeldeFrame = new byte[4];
+            abmeldeFrame[0] = 1;
+            abmeldeFrame[1] = (byte)'B';
+            abmeldeFrame[2] = (byte)'0';
+            abmeldeFrame[3] = 3;
+            byte[] sendeByte = new byte[1];
+            long[] byteAbstaende = new long[4];
 
             DateTime zeitstempel;
-            long CRLF = ((DateTime.Now.Ticks) / 10);
+            long letzteZeit = ((DateTime.Now.Ticks) / 10);
             for (int i = 0; i < 2; i++)
             {
                 for (int j = 0; j < 4; j++)
                 {
-                    unixtime[0] = (temparray[j]);
-                    sem.Write(unixtime, 1, ref countOut);
+                    sendeByte[0] = (abmeldeFrame[j]);
+                    sem.Write(sendeByte, 1, ref countOut);
                     zeitstempel = DateTime.Now;
-                    long zwischenspeicher = zeitstempel.Ticks;
+                    long sendeTicks = zeitstempel.Ticks;
                     do
                     {
                         zeitstempel = DateTime.Now;
                     }
-                    while ((zeitstempel.Ticks) - (zwischenspeicher) < (10000));
-                    unixTimes[j] = (((zeitstempel.Ticks) / 10) - CRLF);
+                    while ((zeitstempel.Ticks) - (sendeTicks) < (10000));
+                    byteAbstaende[j] = (((zeitstempel.Ticks) / 10) - letzteZeit);
                     zeitstempel = DateTime.Now;
-                    CRLF = ((zeitstempel.Ticks) / 10);
+                    letzteZeit = ((zeitstempel.Ticks) / 10);
                 }
-                for (int k = 0; k < 4; k++) Console.Write(" " + unixTimes[k]);
+                for (int k = 0; k < 4; k++) Console.Write(" " + byteAbstaende[k]);
                 Thread.Sleep(200);
             }
             // semConnected is cleared here on every call, so any path that ends in disconnect()
@@ -1560,7 +1560,7 @@ namespace EMCore
                         if (datum.Equals("ERROR")) return false;
                     }
                     // Each "+= 2" steps over ")(" into the next bracketed field. Fields must come
-                    // in this order: date, status, index, and then the two fields read at the end
+                    // in this order: date, status, interval, and then the two fields read at the end
                     // of this block.
                     i += 2;
                     while (empfangspuffer[i] != ')') { zwischen += ((char)empfangspuffer[i++]).ToString(); }
@@ -1883,7 +1883,7 @@ namespace EMCore
             // Mode '1' is programming mode. The baud character is taken from the meter's own
             // reply, and the local rate is switched to match right after: 38400 for '7', 9600
             // otherwise.
-            tempSendepuffer[0] = (byte)0x06;
+            tempSendepuffer[0] = 0x06;
             tempSendepuffer[1] = (byte)'0';
             //SEM16-Plus
             if (semBuffer[4] == '7')
@@ -1897,8 +1897,8 @@ namespace EMCore
             }
             else throw new Exception();
             tempSendepuffer[3] = (byte)'1';
-            tempSendepuffer[4] = (byte)0x0D;
-            tempSendepuffer[5] = (byte)0x0A;
+            tempSendepuffer[4] = 0x0D;
+            tempSendepuffer[5] = 0x0A;
             sem.Write(tempSendepuffer, 6, ref countOut);
             byte[] ackBuffer = new byte[1];
             // The acknowledge byte is read but not checked. Success is only proven by the first
@@ -1932,7 +1932,7 @@ namespace EMCore
             Thread.Sleep(200);
 
             sem.Read(semBuffer, 20, ref countOut);
-            tempSendepuffer[0] = (byte)0x06;
+            tempSendepuffer[0] = 0x06;
             tempSendepuffer[1] = (byte)'0';
             //SEM16-Plus
             if (semBuffer[4] == '7')
@@ -1948,8 +1948,8 @@ namespace EMCore
             // Same handshake as programmingMode, but with mode character '6' and a 200 ms pause
             // before reading the acknowledge. geraet is not updated here.
             tempSendepuffer[3] = (byte)'6';
-            tempSendepuffer[4] = (byte)0x0D;
-            tempSendepuffer[5] = (byte)0x0A;
+            tempSendepuffer[4] = 0x0D;
+            tempSendepuffer[5] = 0x0A;
             sem.Write(tempSendepuffer, 6, ref countOut);
             Thread.Sleep(200);
             byte[] ackBuffer = new byte[1];

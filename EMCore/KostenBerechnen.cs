@@ -22,12 +22,8 @@ namespace EMCore
         /// </summary>
         public double berechneKosten(double preis)
         {
-            double kosten;
-
             // Total cost of the whole profile; energy is in kWh, so preis is per kWh.
-            kosten = last.berechneteEnergie() * preis;
-
-            return kosten;
+            return last.berechneteEnergie() * preis;
         }
 
 
@@ -36,50 +32,38 @@ namespace EMCore
         /// </summary>
         public double berechneKostenStunde(double preis)
         {
-            double kosten;
             double stunden=1;
             // With fewer than two timestamps there is no span, so it falls back to 1 hour.
             if(last.Timestamp.Count >1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
 
-            kosten = last.berechneteEnergie() / stunden * preis;
-
-            return kosten;
+            return last.berechneteEnergie() / stunden * preis;
         }
         public double berechneKostenTag(double preis)
         {
-            double kosten;
             double stunden = 1;
             if (last.Timestamp.Count > 1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
  
-            kosten = last.berechneteEnergie() / stunden * preis * 24;
-
-            return kosten;
+            return last.berechneteEnergie() / stunden * preis * 24;
         }
         public double berechneKostenMonat(double preis)
         {
-            double kosten;
             double stunden = 1;
             if (last.Timestamp.Count > 1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
 
             // A month is taken as 30 days.
-            kosten = last.berechneteEnergie() / stunden * preis * 24 * 30;
-
-            return kosten;
+            return last.berechneteEnergie() / stunden * preis * 24 * 30;
         }
         public double berechneKostenJahr(double preis)
         {
-            double kosten;
             double stunden = 1;
             if (last.Timestamp.Count > 1)
                 stunden = (last.Timestamp[last.Timestamp.Count - 1] - last.Timestamp[0]) / 3600.0;
 
             // A year is taken as 365 days.
-            kosten = last.berechneteEnergie() / stunden * preis * 24 * 365;
-
-            return kosten;
+            return last.berechneteEnergie() / stunden * preis * 24 * 365;
         }
 
 

@@ -59,7 +59,7 @@ namespace EMCore
         }
 
         private byte[] lpSource;
-        private byte[] Period = new byte[4];
+        private byte[] period = new byte[4];
 
 
 
@@ -100,7 +100,7 @@ namespace EMCore
         public byte Login(string password)
         {
             byte[] sendeBuffer = null;
-            byte[] cont = System.Text.Encoding.ASCII.GetBytes(password);
+            byte[] passwortBytes = System.Text.Encoding.ASCII.GetBytes(password);
 
             MemoryStream loginMemory = new MemoryStream();
             loginMemory.WriteByte(0x02);
@@ -110,7 +110,7 @@ namespace EMCore
             loginMemory.WriteByte((byte)((password.Length + 6 & 0x00FF)));
             loginMemory.WriteByte((byte)((password.Length & 0xFF00)));
             loginMemory.WriteByte((byte)((password.Length & 0xFF)));
-            loginMemory.Write(cont, 0, cont.Length);
+            loginMemory.Write(passwortBytes, 0, passwortBytes.Length);
             loginMemory.WriteByte(0x03);
 
             sendeBuffer = loginMemory.ToArray();
@@ -131,10 +131,10 @@ namespace EMCore
         private byte[] ReadResponse(ushort CmdId)
         {
             BinaryReader br = new BinaryReader(stream);
-            byte tmpByte = br.ReadByte();
+            byte startByte = br.ReadByte();
             
-            int tmpCmdId = (br.ReadByte() << 8) | br.ReadByte();
-            if (tmpByte == 0x02 && tmpCmdId == CmdId)
+            int empfangeneCmdId = (br.ReadByte() << 8) | br.ReadByte();
+            if (startByte == 0x02 && empfangeneCmdId == CmdId)
             {
                 int DataLen = (br.ReadByte() << 8) | br.ReadByte();
                 if (DataLen < 4)
@@ -203,7 +203,7 @@ namespace EMCore
             for (int i = 0; i < 4; i++)
                 this.lpSource[i] = empfangspuffer[i + 1];
             for (int i = 0; i < 4; i++)
-                this.Period[i] = empfangspuffer[i + 5];
+                this.period[i] = empfangspuffer[i + 5];
 
             zaehlerstaende = new String[zaehlerAnzahl];
             obis = new String[zaehlerAnzahl];
@@ -212,64 +212,62 @@ namespace EMCore
             zaehlerNummer = new String[zaehlerAnzahl];
 
             //Erstes Byte, das die ZählerID beinhaltet
-            int am = 9;
+            int pos = 9;
             int gelesen = 0;
 
             //Für jeden Zähler wird die Zählernummer, Obis-Code, Einheit, Zeitstempel und der Zählerstand ausgelesen
             for (int i = 0; i < zaehlerAnzahl; i++)
             {
-                if (!verfuegbar(am, 2))
+                if (!verfuegbar(pos, 2))
                     break;
 
                 String str = "";
                 {
-                    int Len = empfangspuffer[am++] << 8 | empfangspuffer[am++];
-                    if (!verfuegbar(am, Len))
+                    int nummerLaenge = empfangspuffer[pos++] << 8 | empfangspuffer[pos++];
+                    if (!verfuegbar(pos, nummerLaenge))
                         break;
-                    for (int j = 0; j < Len; j++)
+                    for (int j = 0; j < nummerLaenge; j++)
                     {
-                        str += ((char)empfangspuffer[am++]).ToString();
+                        str += ((char)empfangspuffer[pos++]).ToString();
                     }
                 }
                 zaehlerNummer[i] = str;
 
-                if (!verfuegbar(am, 2))
+                if (!verfuegbar(pos, 2))
                     break;
-                int len = empfangspuffer[am++] << 8 | empfangspuffer[am++];
+                int obisLaenge = empfangspuffer[pos++] << 8 | empfangspuffer[pos++];
                 //Obis-Code, Zeitstempel (4), Einheit (1), Skalierer (1) und Wert (4)
-                if (!verfuegbar(am, len + 10))
+                if (!verfuegbar(pos, obisLaenge + 10))
                     break;
 
-                char[] c = new char[len];
+                char[] c = new char[obisLaenge];
 
-                for (int j = 0; j < len; j++)
+                for (int j = 0; j < obisLaenge; j++)
                 {
-                    c[j] = (char)empfangspuffer[am++];
+                    c[j] = (char)empfangspuffer[pos++];
                 }
                 obis[i] = new string(c);
 
-                int l = empfangspuffer[am++] << 24 | empfangspuffer[am++] << 16 | empfangspuffer[am++] << 8 | empfangspuffer[am++];
-                zeitstempel[i] = l;
+                zeitstempel[i] = empfangspuffer[pos++] << 24 | empfangspuffer[pos++] << 16 | empfangspuffer[pos++] << 8 | empfangspuffer[pos++];
 
-                zSEinheit[i] = "" + empfangspuffer[am++];
+                zSEinheit[i] = "" + empfangspuffer[pos++];
 
-                sbyte s = (sbyte)empfangspuffer[am++];
+                sbyte skalierer = (sbyte)empfangspuffer[pos++];
 
-                Int64 bv = empfangspuffer[am++] << 24 | empfangspuffer[am++] << 16 | empfangspuffer[am++] << 8 | empfangspuffer[am++];
+                Int64 rohwert = empfangspuffer[pos++] << 24 | empfangspuffer[pos++] << 16 | empfangspuffer[pos++] << 8 | empfangspuffer[pos++];
 
                 string einheitString = getUnitString(int.Parse(zSEinheit[i]));
 
 
                 //Multiplikation mit 10 hoch Code
-                double wert = bv * System.Math.Pow(10, s);
+                double wert = rohwert * System.Math.Pow(10, skalierer);
                 if (wert > 1000 && einheitString.Equals("Wh"))
                 {
                     wert = wert / 1000.0;
                     einheitString = "k" + einheitString;
                 }
 
-                string wertS = wert.ToString();
-                zaehlerstaende[i] = wertS + " " + einheitString;
+                zaehlerstaende[i] = wert.ToString() + " " + einheitString;
                 gelesen++;
             }
 
@@ -332,7 +330,7 @@ namespace EMCore
                 int tempValueOld = 0;
                 bool firstRead = true;
                 sbyte tempScalerOld = 0;
-                bool intervalFound = true;
+                bool intervalPending = true;
 
                 for (int i = 0; i < (empfangspuffer.Count - 13 /*für Startwert und Endwert anpassen*/); )
                 {
@@ -355,10 +353,10 @@ namespace EMCore
                          //Liste erstellen, in der der komplette normierte Lastgang gespeichert wird
                          if (firstRead == false)
                          {
-                             if (intervalFound && tempState == 0)
+                             if (intervalPending && tempState == 0)
                              {
                                  interval = tempUnix - tempUnixOld;
-                                 intervalFound = false;
+                                 intervalPending = false;
                              }
                              if (tempState == 0 || tempState == 1)
                              {

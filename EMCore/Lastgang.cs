@@ -153,7 +153,7 @@ namespace EMCore
         /// </summary>
         public Lastgang punkteAddieren(Lastgang lastgang2,int multi)
         {
-            Lastgang tmp_lastgang = new Lastgang();
+            Lastgang ergebnis = new Lastgang();
         
             int i = 0;
             int j = 0;
@@ -165,13 +165,13 @@ namespace EMCore
                     // Wirkt wie ein Insert an der Postion j
                     if (i > 0)
                     {
-                        tmp_lastgang.Timestamp.Add(lastgang2.Timestamp[j]);
+                        ergebnis.Timestamp.Add(lastgang2.Timestamp[j]);
                         // Uses the next sample of this profile, not an interpolated value.
                         double temp1 = List1[i];
                         if (temp1 < 0) temp1 = 0;
                         double temp2 = lastgang2.List1[j];
                         if (temp2 < 0) temp2 = 0;
-                        tmp_lastgang.List1.Add(temp1 + multi*temp2);
+                        ergebnis.List1.Add(temp1 + multi*temp2);
                     }
                     j++;
                 }
@@ -179,30 +179,30 @@ namespace EMCore
                 {
                     if (j > 0)
                     {
-                        tmp_lastgang.Timestamp.Add(Timestamp[i]);
+                        ergebnis.Timestamp.Add(Timestamp[i]);
                         double temp1 = List1[i];
                         if (temp1 < 0) temp1 = 0;
                         double temp2 = lastgang2.List1[j];
                         if (temp2 < 0) temp2 = 0;
-                        tmp_lastgang.List1.Add(temp1 + multi*temp2);
+                        ergebnis.List1.Add(temp1 + multi*temp2);
                     }
                     i++;
                 }
                 else if (Timestamp[i] == lastgang2.Timestamp[j])
                 {
-                    tmp_lastgang.Timestamp.Add(Timestamp[i]);
+                    ergebnis.Timestamp.Add(Timestamp[i]);
                     double temp1 = List1[i];
                     if(temp1 <0 ) temp1=0;
                     double temp2 = lastgang2.List1[j];
                     if (temp2 < 0) temp2 = 0;
-                    tmp_lastgang.List1.Add(temp1 + multi*temp2);
+                    ergebnis.List1.Add(temp1 + multi*temp2);
                     i++;
                     j++;
                 }
             }
             
             // Points after the shorter profile ends are dropped.
-            return tmp_lastgang;
+            return ergebnis;
         }
         
         /// <summary>
@@ -212,20 +212,20 @@ namespace EMCore
         /// <returns></returns>
         public Lastgang anhaengen(Lastgang lastgang2)
         {
-            Lastgang tmp_lastgang = new Lastgang();
+            Lastgang ergebnis = new Lastgang();
 
             // Offset puts lastgang2's first sample one spacing (of this profile's last two samples)
             // after this profile's last timestamp.
             long abstand = Timestamp.Count > 1 ? Timestamp[Timestamp.Count - 1] - Timestamp[Timestamp.Count - 2] : 0;
             long differenz = Timestamp[Timestamp.Count - 1] - lastgang2.Timestamp[0] + abstand;
-            tmp_lastgang.List1.AddRange(List1);
-            tmp_lastgang.List1.AddRange(lastgang2.List1);
-            tmp_lastgang.Timestamp.AddRange(Timestamp);
+            ergebnis.List1.AddRange(List1);
+            ergebnis.List1.AddRange(lastgang2.List1);
+            ergebnis.Timestamp.AddRange(Timestamp);
             for(int i =0; i< lastgang2.Timestamp.Count;i++)
             {
-                tmp_lastgang.Timestamp.Add(lastgang2.Timestamp[i] + differenz);
+                ergebnis.Timestamp.Add(lastgang2.Timestamp[i] + differenz);
             }
-            return tmp_lastgang;
+            return ergebnis;
         }
 
         /// <summary>
@@ -233,10 +233,9 @@ namespace EMCore
         /// </summary>
         public Lastgang cut(long start, long ende)
         {
-            Lastgang tmp_last = new Lastgang();
+            Lastgang ergebnis = new Lastgang();
             int startIndex=0;
             int endeIndex=0;
-            int anzahl=0;
 
             // Counting stops at the first time >= start, which relies on ascending timestamps.
             for (int i = 0; i < timestamp.Count && timestamp[i]<start; i++)
@@ -251,25 +250,22 @@ namespace EMCore
 
             for (int i = startIndex; i < endeIndex; i++)
             {
-                tmp_last.timestamp.Add(timestamp[i]);
-                tmp_last.list1.Add(list1[i]);
-                anzahl++;
+                ergebnis.timestamp.Add(timestamp[i]);
+                ergebnis.list1.Add(list1[i]);
             }
-            return tmp_last;
+            return ergebnis;
         }
         public Lastgang verschieben(long start)
         {
             // Shifts this instance in place and returns it, not a copy.
-            Lastgang tmp_lastgang = this;
-
             // Throws on an empty profile.
-            long differenz = start - tmp_lastgang.timestamp[0];
-            for (int i = 0; i < tmp_lastgang.timestamp.Count; i++)
+            long differenz = start - timestamp[0];
+            for (int i = 0; i < timestamp.Count; i++)
             {
-                tmp_lastgang.timestamp[i] += differenz;
+                timestamp[i] += differenz;
             }
 
-            return tmp_lastgang;
+            return this;
         }
 
 		/// <summary>
