@@ -25,7 +25,7 @@ namespace MucProtocol
         public void detectMuc( string ipAddress, string password, IMucThreadToMucOptions callback )
         {
             this.callback = callback;
-            Thread thread = new Thread( getValuesTEST );
+            Thread thread = new Thread( detectMucThread );
             MucLoginData data = new MucLoginData( ipAddress, password );            
             thread.Start( data );
         }
@@ -50,7 +50,7 @@ namespace MucProtocol
 
         }
 
-        public void getValuesTEST( object data )
+        public void detectMucThread( object data )
         {
             MucLoginData mucLoginData = ( MucLoginData )data;
 

@@ -28,9 +28,9 @@ namespace MucProtocol
 
         }
 
-        override public string getMediumString( int profileNumber )
+        override public string getMediumString( int profileIndex )
         {
-            return MucUtilities.getProfileTypeString( profileType[profileNumber] );
+            return MucUtilities.getProfileTypeString( profileType[profileIndex] );
         }
 
         override public void generateProfileRequest( int profileIndex, ref MemoryStream memoryStream )

@@ -24,7 +24,7 @@ namespace MucProtocol
         }
 
         #endregion
-        virtual public string getMediumString( int profileNumber )
+        virtual public string getMediumString( int profileIndex )
         {
             return "";
         }

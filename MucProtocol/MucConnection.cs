@@ -193,13 +193,13 @@ namespace MucProtocol
         {
             BinaryReader binaryReader = new BinaryReader( tcpClient.GetStream() );
 
-            byte networkBlock = binaryReader.ReadByte();
+            byte startByte = binaryReader.ReadByte();
             ushort command = ( ushort )( binaryReader.ReadByte() << 8 & 0xff00 | binaryReader.ReadByte() & 0xff );            
              
-            if ( networkBlock == 0x02 && commandExpected == command ) {
-                byte length1 = binaryReader.ReadByte();
-                byte length2 = binaryReader.ReadByte();
-                int length = ( ( length1 << 8 ) | length2 ) - 4;
+            if ( startByte == 0x02 && commandExpected == command ) {
+                byte lengthHigh = binaryReader.ReadByte();
+                byte lengthLow = binaryReader.ReadByte();
+                int length = ( ( lengthHigh << 8 ) | lengthLow ) - 4;
 
                 if ( length == 0 ) {
                     return null;
@@ -208,8 +208,8 @@ namespace MucProtocol
                 byte[] response = binaryReader.ReadBytes( length );
 
                 if ( response.Length == length ) {
-                    byte nullByte = binaryReader.ReadByte();
-                    if ( nullByte == 0x03 ) {
+                    byte endByte = binaryReader.ReadByte();
+                    if ( endByte == 0x03 ) {
                         return response;
                     }
                 }

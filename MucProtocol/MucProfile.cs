@@ -31,7 +31,7 @@ namespace MucProtocol
             get { return unit; }
         }
 
-        public MucProfile( byte[] responseData, int intervalValue )
+        public MucProfile( byte[] responseData, int intervalMinutes )
         {
             int zeiger = 0;
 
@@ -48,7 +48,7 @@ namespace MucProtocol
 
                 switch ( commandByte ) {
                     case 0:
-                        long timeStamp = ( long )( ( responseData[zeiger++] << 24 ) +
+                        long timeStamp = ( ( responseData[zeiger++] << 24 ) +
                                           ( responseData[zeiger++] << 16 ) +
                                           ( responseData[zeiger++] << 8 ) +
                                           ( responseData[zeiger++] ) );
@@ -62,7 +62,7 @@ namespace MucProtocol
                         break;
                     case 2: //zu jedem Timestamp gibt es hier einen Wert
 
-                        long time = ( long )( ( responseData[zeiger++] << 24 ) +
+                        long time = ( ( responseData[zeiger++] << 24 ) +
                                           ( responseData[zeiger++] << 16 ) +
                                           ( responseData[zeiger++] << 8 ) +
                                           ( responseData[zeiger++] ) );

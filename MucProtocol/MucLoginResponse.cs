@@ -50,25 +50,25 @@ namespace MucProtocol
             access = loginResponseData[startIndex++];
             string info = MucUtilities.getString( loginResponseData, ref startIndex );
 
-            int searchStartIndex = 0;
-            int nextIndex = info.IndexOf( " Typ:" );
+            int partStartIndex = 0;
+            int partLength = info.IndexOf( " Typ:" );
 
-            deviceID = info.Substring( searchStartIndex, nextIndex );
+            deviceID = info.Substring( partStartIndex, partLength );
 
-            searchStartIndex = nextIndex + 6;
-            nextIndex = info.IndexOf( " HW:" ) - searchStartIndex;
+            partStartIndex = partLength + 6;
+            partLength = info.IndexOf( " HW:" ) - partStartIndex;
 
-            deviceOrderNo = Int64.Parse( info.Substring( searchStartIndex, nextIndex ) );
+            deviceOrderNo = Int64.Parse( info.Substring( partStartIndex, partLength ) );
 
-            searchStartIndex = searchStartIndex + nextIndex + 5;
-            nextIndex = info.IndexOf( " FW:" ) - searchStartIndex;
+            partStartIndex = partStartIndex + partLength + 5;
+            partLength = info.IndexOf( " FW:" ) - partStartIndex;
 
-            hardwareVersion = new Version( info.Substring( searchStartIndex, nextIndex ) );
+            hardwareVersion = new Version( info.Substring( partStartIndex, partLength ) );
 
-            searchStartIndex = searchStartIndex + nextIndex + 5;
-            nextIndex = info.Length - searchStartIndex;
+            partStartIndex = partStartIndex + partLength + 5;
+            partLength = info.Length - partStartIndex;
 
-            firmwareVersion = new Version( info.Substring( searchStartIndex, nextIndex ) );
+            firmwareVersion = new Version( info.Substring( partStartIndex, partLength ) );
         }
     }
 }

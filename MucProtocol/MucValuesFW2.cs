@@ -37,13 +37,13 @@ namespace MucProtocol
 
         }
 
-        override public string getMediumString( int profileNumber )
+        override public string getMediumString( int profileIndex )
         {
-            if ( profileMeterID[profileNumber].Equals( "" ) ) {
+            if ( profileMeterID[profileIndex].Equals( "" ) ) {
                 return "";
             }
 
-            return MucUtilities.getMediumFromObis( profileOBIS[profileNumber] ) + " (" + profileMeterID[profileNumber] + ")";
+            return MucUtilities.getMediumFromObis( profileOBIS[profileIndex] ) + " (" + profileMeterID[profileIndex] + ")";
 
         }
 
