@@ -99,11 +99,11 @@ namespace HEMModel
                 myDBReader = myDBCommand.ExecuteReader();
                 // A missing lastgaenge table throws from ExecuteReader and ends in the
                 // SQLiteException branch, which returns "No"; an empty table counts as an empty name.
-                string con = myDBReader.Read() ? myDBReader.GetValue(0).ToString() : "";
+                string firstSlotName = myDBReader.Read() ? myDBReader.GetValue(0).ToString() : "";
                 myDBReader.Close();
 
                 connection.Close();
-                if (con.Equals(""))
+                if (firstSlotName.Equals(""))
                 {
                     try
                     {
@@ -179,9 +179,9 @@ namespace HEMModel
                     // The current culture's decimal separator is replaced with "." so the stored
                     // text does not depend on locale; for example 1,5 under a German culture is
                     // stored as "1.5". load reverses this substitution.
-                    string meterValues = string.Join("|", profile.Values.ConvertAll<string>(delegate(double i) { return i.ToString().Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."); }).ToArray());
-                    string timestamps = string.Join("|", profile.Timestamps.ConvertAll<string>(delegate(long i) { return i.ToString(); }).ToArray());
-                    string partIndizes = string.Join("|", profile.PartIndices.ConvertAll<string>(delegate(uint i) { return i.ToString(); }).ToArray());
+                    string meterValues = string.Join("|", profile.Values.ConvertAll<string>(delegate(double value) { return value.ToString().Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."); }).ToArray());
+                    string timestamps = string.Join("|", profile.Timestamps.ConvertAll<string>(delegate(long value) { return value.ToString(); }).ToArray());
+                    string partIndizes = string.Join("|", profile.PartIndices.ConvertAll<string>(delegate(uint value) { return value.ToString(); }).ToArray());
                     myDBCommand.CommandText = "INSERT INTO profiles VALUES (@name, @deviceType, @profileName, @medium, @unit, @profileIndex, @meterValues, @timestamps, @partIndices);";
                     setParameters(myDBCommand, profileSlot.Name, profile.ProfileName ?? "");
                     myDBCommand.Parameters.AddWithValue("@deviceType", profileSlot.DeviceType ?? "");
@@ -210,7 +210,7 @@ namespace HEMModel
         /// Removes every profile row stored under the given slot name; a null name is bound as an
         /// empty string.
         /// </summary>
-        public string delete(string profileName)
+        public string delete(string saveName)
         {
             string error = open();
             if (!error.Equals(""))
@@ -221,7 +221,7 @@ namespace HEMModel
             try
             {
                 myDBCommand.CommandText = "DELETE FROM profiles WHERE name = @name";
-                setParameters(myDBCommand, profileName, null);
+                setParameters(myDBCommand, saveName, null);
                 myDBCommand.ExecuteNonQuery();
 
                 myDBCommand.Dispose();
@@ -256,16 +256,16 @@ namespace HEMModel
             try
             {
                 myDBCommand.CommandText = "Select name FROM lastgaenge;";
-                SQLiteDataReader myDBReader2;
+                SQLiteDataReader myDBReader;
 
-                myDBReader2 = myDBCommand.ExecuteReader();
+                myDBReader = myDBCommand.ExecuteReader();
 
-                while (myDBReader2.Read())
+                while (myDBReader.Read())
                 {
-                    if (!myDBReader2.GetValue(0).ToString().Equals(""))
-                        names.Add(myDBReader2.GetValue(0).ToString());
+                    if (!myDBReader.GetValue(0).ToString().Equals(""))
+                        names.Add(myDBReader.GetValue(0).ToString());
                 }
-                myDBReader2.Close();
+                myDBReader.Close();
             }
             catch (Exception)
             {
@@ -328,26 +328,26 @@ namespace HEMModel
                     case "No": break;
                     default: return oldDatabase;
                 }
-                string error2 = open();
-                if (!error2.Equals(""))
-                    return error2;
+                string openError = open();
+                if (!openError.Equals(""))
+                    return openError;
                 myDBCommand.CommandText = "Select name FROM profiles ";
-                SQLiteDataReader myDBReader2;
+                SQLiteDataReader myDBReader;
 
-                myDBReader2 = myDBCommand.ExecuteReader();
-                Console.WriteLine("\n\n DB-Namen: " + myDBReader2.HasRows);
-                while (myDBReader2.Read())
+                myDBReader = myDBCommand.ExecuteReader();
+                Console.WriteLine("\n\n DB-Namen: " + myDBReader.HasRows);
+                while (myDBReader.Read())
                 {
-                    if (!myDBReader2.GetValue(0).ToString().Equals(""))
+                    if (!myDBReader.GetValue(0).ToString().Equals(""))
                     {
-                        string insert = myDBReader2.GetValue(0).ToString();
+                        string slotName = myDBReader.GetValue(0).ToString();
                         // Each profile in a slot has its own row, so the name repeats and
                         // duplicates are skipped here.
-                        if (!profileList.Contains(insert))
-                            profileList.Add(insert);
+                        if (!profileList.Contains(slotName))
+                            profileList.Add(slotName);
                     }
                 }
-                myDBReader2.Close();
+                myDBReader.Close();
 
             }
             catch (Exception)
@@ -376,47 +376,47 @@ namespace HEMModel
                 setParameters(myDBCommand, saveName, null);
                 SQLiteDataReader myDBReader;
                 myDBReader = myDBCommand.ExecuteReader();
-                string timestamps = firstValue(myDBReader);
-                List<long> timestampWild = new List<string>(timestamps.Split(new char[] { '|' })).ConvertAll<long>(delegate(string i) { return long.Parse(i); });
-                List<long> timestamps2 = new List<long>();
+                string timestampText = firstValue(myDBReader);
+                List<long> unsortedTimestamps = new List<string>(timestampText.Split(new char[] { '|' })).ConvertAll<long>(delegate(string text) { return long.Parse(text); });
+                List<long> sortedTimestamps = new List<long>();
 
                 //Werte laden
                 myDBCommand.CommandText = "SELECT werte FROM lastgaenge where name = @name;";
                 setParameters(myDBCommand, saveName, null);
                 myDBReader = myDBCommand.ExecuteReader();
-                string meterValues = firstValue(myDBReader);
-                List<double> meterValueWild = new List<string>(meterValues.Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)); });
-                List<double> meterValues2 = new List<double>();
+                string meterValueText = firstValue(myDBReader);
+                List<double> unsortedMeterValues = new List<string>(meterValueText.Split(new char[] { '|' })).ConvertAll<double>(delegate(string text) { return System.Convert.ToDouble(text.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)); });
+                List<double> sortedMeterValues = new List<double>();
 
                 //alte Datenbank unsortiert = sortierung von alt nach neu
 
                 long actualTimestamp = 0;
-                for (int i = 0; i < timestampWild.Count; i++)
+                for (int i = 0; i < unsortedTimestamps.Count; i++)
                 {
-                    actualTimestamp = timestampWild[i];
-                    double actualValue = meterValueWild[i];
-                    if (timestamps2.Count == 0 || actualTimestamp > timestamps2[timestamps2.Count - 1])
+                    actualTimestamp = unsortedTimestamps[i];
+                    double actualValue = unsortedMeterValues[i];
+                    if (sortedTimestamps.Count == 0 || actualTimestamp > sortedTimestamps[sortedTimestamps.Count - 1])
                     {
-                        timestamps2.Add(actualTimestamp);
-                        meterValues2.Add(actualValue);
+                        sortedTimestamps.Add(actualTimestamp);
+                        sortedMeterValues.Add(actualValue);
                     }
-                    else if (actualTimestamp < timestamps2[0])
+                    else if (actualTimestamp < sortedTimestamps[0])
                     {
-                        timestamps2.Insert(0, actualTimestamp);
-                        meterValues2.Insert(0, actualValue);
+                        sortedTimestamps.Insert(0, actualTimestamp);
+                        sortedMeterValues.Insert(0, actualValue);
 
                     }
-                    else if (actualTimestamp < timestamps2[timestamps2.Count - 1])
+                    else if (actualTimestamp < sortedTimestamps[sortedTimestamps.Count - 1])
                     {
-                        for (int j = timestamps2.Count - 1; j >= 0; j--)
+                        for (int j = sortedTimestamps.Count - 1; j >= 0; j--)
                         {
-                            if (actualTimestamp > timestamps2[j])
+                            if (actualTimestamp > sortedTimestamps[j])
                             {
-                                timestamps2.Insert(j + 1, actualTimestamp);
-                                meterValues2.Insert(j + 1, actualValue);
+                                sortedTimestamps.Insert(j + 1, actualTimestamp);
+                                sortedMeterValues.Insert(j + 1, actualValue);
                                 break;
                             }
-                            else if (actualTimestamp == timestamps2[j])
+                            else if (actualTimestamp == sortedTimestamps[j])
                                 break;
                         }
                     }
@@ -438,7 +438,7 @@ namespace HEMModel
                 else
                     profileSlot = new ProfileSlot("NONE", saveName);
 
-                Profile profile = new Profile(new UnitDlms(0x1B), 1, 0, MucUtilities.getMediumFromObis("1"), meterValues2, timestamps2, partIndizesList);
+                Profile profile = new Profile(new UnitDlms(0x1B), 1, 0, MucUtilities.getMediumFromObis("1"), sortedMeterValues, sortedTimestamps, partIndizesList);
                 profileSlot.addProfile(profile);
             }
             catch (Exception)
@@ -506,31 +506,31 @@ namespace HEMModel
                         myDBCommand.CommandText = "SELECT meterValues FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        List<double> meterValues2 = new List<string>(firstValue(myDBReader).Split(new char[] { '|' })).ConvertAll<double>(delegate(string i) { return System.Convert.ToDouble(i.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)); });
+                        List<double> meterValues = new List<string>(firstValue(myDBReader).Split(new char[] { '|' })).ConvertAll<double>(delegate(string text) { return System.Convert.ToDouble(text.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)); });
 
                         //Zeiten laden
                         myDBCommand.CommandText = "SELECT timestamps FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        string time = firstValue(myDBReader);
-                        List<long> timestamps2 = new List<string>(time.Split(new char[] { '|' })).ConvertAll<long>(delegate(string i) { return long.Parse(i); });
+                        string timestampText = firstValue(myDBReader);
+                        List<long> timestamps = new List<string>(timestampText.Split(new char[] { '|' })).ConvertAll<long>(delegate(string text) { return long.Parse(text); });
 
                         //Partisionen Laden
                         myDBCommand.CommandText = "SELECT partIndices FROM profiles WHERE name = @name AND profileName = @profileName;";
                         setParameters(myDBCommand, saveName, profileName);
                         myDBReader = myDBCommand.ExecuteReader();
-                        string part = firstValue(myDBReader);
+                        string partIndicesText = firstValue(myDBReader);
                         List<uint> partIndizesList;
-                        // An empty partIndices column means the profile has no part markers;
+                        // An empty partIndices column means the profile has no partIndicesText markers;
                         // splitting "" would give one empty string, which uint.Parse rejects.
-                        if (!part.Equals(""))
+                        if (!partIndicesText.Equals(""))
                         {
-                            partIndizesList = new List<string>(part.Split(new char[] { '|' })).ConvertAll<uint>(delegate(string i) { return uint.Parse(i); });
+                            partIndizesList = new List<string>(partIndicesText.Split(new char[] { '|' })).ConvertAll<uint>(delegate(string text) { return uint.Parse(text); });
 
                         }
                         else
                             partIndizesList = new List<uint>();
-                        profileSlot.addProfile(new Profile(unitDlms, medium, profileIndex, profileName, meterValues2, timestamps2, partIndizesList));
+                        profileSlot.addProfile(new Profile(unitDlms, medium, profileIndex, profileName, meterValues, timestamps, partIndizesList));
                     }
                 }
             }

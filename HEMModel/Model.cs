@@ -43,9 +43,9 @@ namespace HEMModel
 
         public void updateViews(ProfileData profileData)
         {
-            foreach (IModelToView mtp in profileCallbacks)
+            foreach (IModelToView view in profileCallbacks)
             {
-                mtp.modelUpdated(profileData);
+                view.modelUpdated(profileData);
             }
 
         }
@@ -77,7 +77,6 @@ namespace HEMModel
         public string databaseProfileList(out List<string> profileList)
         {
             Database database = new Database();
-            profileList = null;
             string error = database.getProfileList(out profileList);
             emitDatabaseErrorOccurredEvent(error);
             return error;

@@ -42,14 +42,14 @@ namespace HEMModel
         {
             int indexA = 0;
             int indexB = 0;
-            int indexParti = 0;
-            int indexPartiB = 0;
+            int partIndexA = 0;
+            int partIndexB = 0;
             long timeA = 0;
             long timeB = 0;
             double valueA = 0;
             double valueB = 0;
 
-            bool done = true; //flags ob der letzte Wert von bereich as/B nicht addiert wurde sondern noch gemerzt werden muss, somit nicht leer bleibt
+            bool doneA = true; //flags ob der letzte Wert von bereich as/B nicht addiert wurde sondern noch gemerzt werden muss, somit nicht leer bleibt
 
             bool doneB = true;
 
@@ -67,17 +67,17 @@ namespace HEMModel
                 resultTime.AddRange(profileB.Timestamps);
                 resultPart.AddRange(profileB.PartIndices);
 
-                uint indexpartb = (uint)profileB.Timestamps.Count;
+                uint lengthB = (uint)profileB.Timestamps.Count;
                 // For example, with B holding 4 readings, a marker is placed at index 3, and A's
                 // markers are shifted by 4.
-                resultPart.Add(indexpartb - 1);
+                resultPart.Add(lengthB - 1);
 
                 resultValues.AddRange(profileA.Values);
                 resultTime.AddRange(profileA.Timestamps);
 
                 for (int i = 0; i < profileA.PartIndices.Count; i++)
                 {
-                    resultPart.Add(profileA.PartIndices[i] + indexpartb);
+                    resultPart.Add(profileA.PartIndices[i] + lengthB);
                 }
             }
             else if (profileB.Timestamps[0] > profileA.Timestamps[profileA.Timestamps.Count - 1])
@@ -86,8 +86,8 @@ namespace HEMModel
                 resultValues.AddRange(profileA.Values);
                 resultTime.AddRange(profileA.Timestamps);
                 resultPart.AddRange(profileA.PartIndices);
-                uint indexparta = (uint)profileA.Timestamps.Count;
-                resultPart.Add(indexparta - 1);
+                uint lengthA = (uint)profileA.Timestamps.Count;
+                resultPart.Add(lengthA - 1);
 
                 for (int i = 0; i < profileB.Values.Count; i++)
                 {
@@ -99,7 +99,7 @@ namespace HEMModel
 
                 for (int i = 0; i < profileB.PartIndices.Count; i++)
                 {
-                    resultPart.Add(profileB.PartIndices[i] + indexparta);
+                    resultPart.Add(profileB.PartIndices[i] + lengthA);
                 }
             }
             else
@@ -126,7 +126,7 @@ namespace HEMModel
                             resultValues.Add(valueA);
                             resultTime.Add(timeA);
                             indexA++;
-                            done = false;
+                            doneA = false;
                             goto end;
                         }
                     }
@@ -146,11 +146,11 @@ namespace HEMModel
                     // (because of a gap) contributes 0 instead of its last value.
                     if (!join)
                     {
-                        if (indexB == 0 || (doneB == true && done == false))
+                        if (indexB == 0 || (doneB == true && doneA == false))
                         {
                             valueB = 0;
                         }
-                        if (indexA == 0 || (done == true && doneB == false))
+                        if (indexA == 0 || (doneA == true && doneB == false))
                         {
                             valueA = 0;
                         }
@@ -162,10 +162,9 @@ namespace HEMModel
                         // scaled, and A's value is dropped.
                         if (join)
                             valueA = 0;
-                        double res = valueA + (signFactor * valueB);
-                        resultValues.Add(res);
+                        resultValues.Add(valueA + (signFactor * valueB));
                         resultTime.Add(timeA);
-                        done = false;
+                        doneA = false;
                         doneB = false;
                         indexA++;
                         indexB++;
@@ -174,12 +173,11 @@ namespace HEMModel
                     {
                         // With join, the side that has no reading at this time contributes 0
                         // instead of repeating its previous value.
-                        if (done || join)
+                        if (doneA || join)
                         {
                             valueA = 0;
                         }
-                        double res = valueA + (signFactor * valueB);
-                        resultValues.Add(res);
+                        resultValues.Add(valueA + (signFactor * valueB));
                         resultTime.Add(timeB);
                         doneB = false;
                         indexB++;
@@ -190,10 +188,9 @@ namespace HEMModel
                         {
                             valueB = 0;
                         }
-                        double res = valueA + (signFactor * valueB);
-                        resultValues.Add(res);
+                        resultValues.Add(valueA + (signFactor * valueB));
                         resultTime.Add(timeA);
-                        done = false;
+                        doneA = false;
                         indexA++;
                     }
 
@@ -202,25 +199,25 @@ namespace HEMModel
                         //merkt zeilen bei denen ein Wert = 0 ist
                         if (indexA == profileA.Timestamps.Count)
                         {
-                            done = true;
+                            doneA = true;
                         }
                         if (indexB == profileB.Timestamps.Count)
                         {
                             doneB = true;
                         }
                         //trägt Partitionsmarker ein, wenn in diesem Bereich Partitionsmarker vorhanden war
-                        if (profileA.PartIndices.Count > indexParti && profileA.PartIndices[indexParti] == indexA - 1)
+                        if (profileA.PartIndices.Count > partIndexA && profileA.PartIndices[partIndexA] == indexA - 1)
                         {
-                            done = true;
-                            indexParti++;
+                            doneA = true;
+                            partIndexA++;
                         }
-                        if (profileB.PartIndices.Count > indexPartiB && profileB.PartIndices[indexPartiB] == indexB - 1)
+                        if (profileB.PartIndices.Count > partIndexB && profileB.PartIndices[partIndexB] == indexB - 1)
                         {
                             doneB = true;
-                            indexPartiB++;
+                            partIndexB++;
                         }
                         //trägt Partitionsmarker zwischen den Bereichen ein
-                        if (done == true && doneB == true)
+                        if (doneA == true && doneB == true)
                         {
 
                             // A marker is set when both sides are at a gap, unless this is the
@@ -314,17 +311,17 @@ namespace HEMModel
         /// </summary>
         public static long calculateIntervalLeft(List<long> timestamps)
         {
-            long left = 0, right;
+            long previousGap = 0, gap;
             for (int i = 1; i < timestamps.Count; i++)
             {
-                right = timestamps[i] - timestamps[i - 1];
-                if (i > 1 && Math.Abs(left - right) < 30)
+                gap = timestamps[i] - timestamps[i - 1];
+                if (i > 1 && Math.Abs(previousGap - gap) < 30)
                 {
-                    return left;
+                    return previousGap;
                 }
                 else
                 {
-                    left = right;
+                    previousGap = gap;
                 }
             }
             return 900;
@@ -335,17 +332,17 @@ namespace HEMModel
         /// </summary>
         public static long calculateIntervalRight(List<long> timestamps)
         {
-            long left = 0, right;
+            long previousGap = 0, gap;
             for (int i = timestamps.Count - 1; i > 0; i--)
             {
-                right = timestamps[i] - timestamps[i - 1];
-                if (i < timestamps.Count - 1 && Math.Abs(left - right) < 30)
+                gap = timestamps[i] - timestamps[i - 1];
+                if (i < timestamps.Count - 1 && Math.Abs(previousGap - gap) < 30)
                 {
-                    return left;
+                    return previousGap;
                 }
                 else
                 {
-                    left = right;
+                    previousGap = gap;
                 }
             }
             return 900;
