@@ -97,7 +97,7 @@ namespace EnergyMonitoringApp
             datenbankOptions1.okbutton += okButton;
             datenbankOptions1.lockprofilauswahl += lockProfilAuswahl;
 
-            HEMModel.IViewToModel viewToModel = (HEMModel.IViewToModel)Program.getModel();
+            HEMModel.IViewToModel viewToModel = Program.getModel();
             List<string> dbInhalt = null;
             // dbInhalt is filled through out. Any non-empty error string aborts construction with
             // an exception, so the form is never shown.
@@ -209,13 +209,12 @@ namespace EnergyMonitoringApp
             buttonOk.Enabled = okButtonArray[profilAuswahl.SelectedIndex];
             //ComboBox wird aufommen damit der Zustand der SO/MO  etc.
             //weiß bzw. in den Bedienelemente geschrieben werden kann.
-            int i = profilAuswahl.SelectedIndex;
             // A cached copy of the selection. progressChanged and readoutFinished read this field
             // rather than the combo box.
             selectedIndex = profilAuswahl.SelectedIndex;
             if (withMUC)
             {
-                switch (i)
+                switch (selectedIndex)
                 {
                     case 0:
                         {
@@ -271,7 +270,7 @@ namespace EnergyMonitoringApp
             }
             else
             {
-                switch (i)
+                switch (selectedIndex)
                 {
                     case 0:
                         {
@@ -324,7 +323,7 @@ namespace EnergyMonitoringApp
         }
 
       
-        private void ProfilHimzufügen_Load(object sender, EventArgs e)
+        private void ProfilHinzufuegen_Load(object sender, EventArgs e)
         {
             sem16Options1.Visible = true;
             mucOptions1.Visible = false;
@@ -418,7 +417,7 @@ namespace EnergyMonitoringApp
             }
         }
 
-        public DatenbankOptions getDBOtions()
+        public DatenbankOptions getDBOptions()
         {
             return datenbankOptions1;
         }

@@ -284,7 +284,7 @@ namespace EnergyMonitoringApp
             try
             {
                 lpNr = 1;
-                // Kept in a field rather than a local because setData reads getDBOtions() from it
+                // Kept in a field rather than a local because setData reads getDBOptions() from it
                 // after a database load.
                 profilHinzufuegen1 = new ProfilHinzufuegen(this.Parent, profileInfos, 0);
                 profilHinzufuegen1.semDetect();
@@ -300,7 +300,7 @@ namespace EnergyMonitoringApp
             }
         }
 
-        private void buttonRotH_Click_1(object sender, EventArgs e)
+        private void buttonRotH_Click(object sender, EventArgs e)
         {
             try
             {
@@ -319,7 +319,7 @@ namespace EnergyMonitoringApp
             }
         }
 
-        private void buttonGruenH_Click_1(object sender, EventArgs e)
+        private void buttonGruenH_Click(object sender, EventArgs e)
         {
             try
             {
@@ -362,15 +362,15 @@ namespace EnergyMonitoringApp
 
                         daten.Lastgang1.Auslesen(auslesen);
                         blueIsElectricity = EMCore.AuslesenMuc.mediumIsPower(muc.ActiveMedium);
-                        daten.Lastgang1.Muc = (EMCore.AuslesenMuc)auslesen;
+                        daten.Lastgang1.Muc = muc;
 
                         // A MUC reading is written straight away through Speichern.save() without
                         // showing a dialog, which is why Saved is set to true right after.
-                        s1 = new Speichern(this.Parent,labelBlau.Text);
-                        s1.Daten = daten;
-                        s1.LgNr=lpNr;
-                        s1.save();
-                        s1 = null;
+                        speichern = new Speichern(this.Parent,labelBlau.Text);
+                        speichern.Daten = daten;
+                        speichern.LgNr=lpNr;
+                        speichern.save();
+                        speichern = null;
                         daten.Lastgang1.Saved = true;
                         buttonBlauX.Enabled = true;
                         buttonLoeschen1.Enabled = true;
@@ -384,13 +384,13 @@ namespace EnergyMonitoringApp
 
                         daten.Lastgang2.Auslesen(auslesen);
                         redIsElectricity = EMCore.AuslesenMuc.mediumIsPower(muc.ActiveMedium);
-                        daten.Lastgang2.Muc = (EMCore.AuslesenMuc)auslesen;
+                        daten.Lastgang2.Muc = muc;
 
-                        s1 = new Speichern(this.Parent,labelRot.Text);
-                        s1.Daten = daten;
-                        s1.LgNr=lpNr;
-                        s1.save();
-                        s1 = null;
+                        speichern = new Speichern(this.Parent,labelRot.Text);
+                        speichern.Daten = daten;
+                        speichern.LgNr=lpNr;
+                        speichern.save();
+                        speichern = null;
                         daten.Lastgang2.Saved = true;
                         buttonRotX.Enabled = true;
                         buttonLoeschen2.Enabled = true;
@@ -404,13 +404,13 @@ namespace EnergyMonitoringApp
 
                         daten.Lastgang3.Auslesen(auslesen);
                         greenIsElectricity = EMCore.AuslesenMuc.mediumIsPower(muc.ActiveMedium);
-                        daten.Lastgang3.Muc = (EMCore.AuslesenMuc)auslesen;
+                        daten.Lastgang3.Muc = muc;
 
-                        s1 = new Speichern(this.Parent,labelGruen.Text);
-                        s1.Daten = daten;
-                        s1.LgNr=lpNr;
-                        s1.save();
-                        s1 = null;
+                        speichern = new Speichern(this.Parent,labelGruen.Text);
+                        speichern.Daten = daten;
+                        speichern.LgNr=lpNr;
+                        speichern.save();
+                        speichern = null;
                         daten.Lastgang3.Saved = true;
                         buttonGruenX.Enabled = true;
                         buttonLoeschen3.Enabled = true;
@@ -472,19 +472,19 @@ namespace EnergyMonitoringApp
                 switch (lpNr)
                 {
                     case 1:
-                        labelBlau.Text = profilHinzufuegen1.getDBOtions().getDBName();
+                        labelBlau.Text = profilHinzufuegen1.getDBOptions().getDBName();
                         buttonBlauX.Enabled = true;
                         buttonLoeschen1.Enabled = true;
                         break;
 
                     case 2:
-                        labelRot.Text = profilHinzufuegen2.getDBOtions().getDBName();
+                        labelRot.Text = profilHinzufuegen2.getDBOptions().getDBName();
                         buttonRotX.Enabled = true;
                         buttonLoeschen2.Enabled = true;
                         break;
 
                     case 3:
-                        labelGruen.Text = profilHinzufuegen3.getDBOtions().getDBName();
+                        labelGruen.Text = profilHinzufuegen3.getDBOptions().getDBName();
                         buttonGruenX.Enabled = true;
                         buttonLoeschen3.Enabled = true;
                         break;
@@ -519,17 +519,17 @@ namespace EnergyMonitoringApp
             // The three current profiles are captured before any slot is reassigned, so a target
             // that is also a source is read as it was. For example, with lpNr 1, lg1 1 and lg2 2,
             // slot 1 becomes old slot 1 plus slot 2.
-            List<EMCore.Lastgang> temp = new List<EMCore.Lastgang>();
-            temp.Add(daten.Lastgang1);
-            temp.Add(daten.Lastgang2);
-            temp.Add(daten.Lastgang3);
+            List<EMCore.Lastgang> lastgaenge = new List<EMCore.Lastgang>();
+            lastgaenge.Add(daten.Lastgang1);
+            lastgaenge.Add(daten.Lastgang2);
+            lastgaenge.Add(daten.Lastgang3);
 
             switch (operation)
             {
                 case 1:
                     if (lpNr == 1)
                     {
-                        daten.Lastgang1 = temp[lg1 - 1].punkteAddieren(temp[lg2 - 1], 1);
+                        daten.Lastgang1 = lastgaenge[lg1 - 1].punkteAddieren(lastgaenge[lg2 - 1], 1);
                         daten.Lastgang1.Saved = false;
                         labelBlau.Text = CommonClasses.Language.getString("controlColorLabelAdd");
                         buttonBlauX.Enabled = true;
@@ -538,7 +538,7 @@ namespace EnergyMonitoringApp
 
                     if (lpNr == 2)
                     {
-                        daten.Lastgang2 = temp[lg1 - 1].punkteAddieren(temp[lg2 - 1], 1);
+                        daten.Lastgang2 = lastgaenge[lg1 - 1].punkteAddieren(lastgaenge[lg2 - 1], 1);
                         daten.Lastgang2.Saved = false;
                         labelRot.Text = CommonClasses.Language.getString("controlColorLabelAdd");
                         buttonRotX.Enabled = true;
@@ -547,7 +547,7 @@ namespace EnergyMonitoringApp
 
                     if (lpNr == 3)
                     {
-                        daten.Lastgang3 = temp[lg1 - 1].punkteAddieren(temp[lg2 - 1], 1);
+                        daten.Lastgang3 = lastgaenge[lg1 - 1].punkteAddieren(lastgaenge[lg2 - 1], 1);
                         daten.Lastgang3.Saved = false;
                         labelGruen.Text = CommonClasses.Language.getString("controlColorLabelAdd");
                         buttonGruenX.Enabled = true;
@@ -559,7 +559,7 @@ namespace EnergyMonitoringApp
                 case 2:
                     if (lpNr == 1)
                     {
-                        daten.Lastgang1 = temp[lg1 - 1].punkteAddieren(temp[lg2 - 1], -1);
+                        daten.Lastgang1 = lastgaenge[lg1 - 1].punkteAddieren(lastgaenge[lg2 - 1], -1);
                         daten.Lastgang1.Saved = false;
                         labelBlau.Text = CommonClasses.Language.getString("controlColorLabelSub");
                         buttonBlauX.Enabled = true;
@@ -568,7 +568,7 @@ namespace EnergyMonitoringApp
 
                     if (lpNr == 2)
                     {
-                        daten.Lastgang2 = temp[lg1 - 1].punkteAddieren(temp[lg2 - 1], -1);
+                        daten.Lastgang2 = lastgaenge[lg1 - 1].punkteAddieren(lastgaenge[lg2 - 1], -1);
                         daten.Lastgang2.Saved = false;
                         labelRot.Text = CommonClasses.Language.getString("controlColorLabelSub");
                         buttonRotX.Enabled = true;
@@ -577,7 +577,7 @@ namespace EnergyMonitoringApp
 
                     if (lpNr == 3)
                     {
-                        daten.Lastgang3 = temp[lg1 - 1].punkteAddieren(temp[lg2 - 1], -1);
+                        daten.Lastgang3 = lastgaenge[lg1 - 1].punkteAddieren(lastgaenge[lg2 - 1], -1);
                         daten.Lastgang3.Saved = false;
                         labelGruen.Text = CommonClasses.Language.getString("controlColorLabelSub");
                         buttonGruenX.Enabled = true;
@@ -589,7 +589,7 @@ namespace EnergyMonitoringApp
                 case 3:
                     if (lpNr == 1)
                     {
-                        daten.Lastgang1 = temp[lg1 - 1].anhaengen(temp[lg2 - 1]);
+                        daten.Lastgang1 = lastgaenge[lg1 - 1].anhaengen(lastgaenge[lg2 - 1]);
                         daten.Lastgang1.Saved = false;
                         labelBlau.Text = CommonClasses.Language.getString("controlColorLabelAttach");
                         buttonBlauX.Enabled = true;
@@ -598,7 +598,7 @@ namespace EnergyMonitoringApp
 
                     if (lpNr == 2)
                     {
-                        daten.Lastgang2 = temp[lg1 - 1].anhaengen(temp[lg2 - 1]);
+                        daten.Lastgang2 = lastgaenge[lg1 - 1].anhaengen(lastgaenge[lg2 - 1]);
                         daten.Lastgang2.Saved = false;
                         labelRot.Text = CommonClasses.Language.getString("controlColorLabelAttach");
                         buttonRotX.Enabled = true;
@@ -607,7 +607,7 @@ namespace EnergyMonitoringApp
 
                     if (lpNr == 3)
                     {
-                        daten.Lastgang3 = temp[lg1 - 1].anhaengen(temp[lg2 - 1]);
+                        daten.Lastgang3 = lastgaenge[lg1 - 1].anhaengen(lastgaenge[lg2 - 1]);
                         daten.Lastgang3.Saved = false;
                         labelGruen.Text = CommonClasses.Language.getString("controlColorLabelAttach");
                         buttonGruenX.Enabled = true;
@@ -705,26 +705,26 @@ namespace EnergyMonitoringApp
 
         private void buttonBlauX_Click(object sender, EventArgs e)
         {
-            s1 = new Speichern(this.Parent,labelBlau.Text);
-            s1.LgNr = 1;
-            s1.ShowDialog(this);
-            s1.Dispose();
+            speichern = new Speichern(this.Parent,labelBlau.Text);
+            speichern.LgNr = 1;
+            speichern.ShowDialog(this);
+            speichern.Dispose();
         }
 
         private void buttonRotX_Click(object sender, EventArgs e)
         {
-            s1 = new Speichern(this.Parent,labelRot.Text);
-            s1.LgNr = 2;
-            s1.ShowDialog(this);
-            s1.Dispose();
+            speichern = new Speichern(this.Parent,labelRot.Text);
+            speichern.LgNr = 2;
+            speichern.ShowDialog(this);
+            speichern.Dispose();
         }
 
         private void buttonGruenX_Click(object sender, EventArgs e)
         {
-            s1 = new Speichern(this.Parent,labelGruen.Text);
-            s1.LgNr = 3;
-            s1.ShowDialog(this);
-            s1.Dispose();
+            speichern = new Speichern(this.Parent,labelGruen.Text);
+            speichern.LgNr = 3;
+            speichern.ShowDialog(this);
+            speichern.Dispose();
         }
 
         /// <summary>
@@ -1030,7 +1030,7 @@ namespace EnergyMonitoringApp
             this.buttonRotH.Size = new Size(75, 24);
             this.buttonRotH.TabIndex = 5;
             this.buttonRotH.UseVisualStyleBackColor = true;
-            this.buttonRotH.Click += new EventHandler(this.buttonRotH_Click_1);
+            this.buttonRotH.Click += new EventHandler(this.buttonRotH_Click);
             // 
             // buttonGruenH
             // 
@@ -1044,7 +1044,7 @@ namespace EnergyMonitoringApp
             this.buttonGruenH.Size = new Size(75, 24);
             this.buttonGruenH.TabIndex = 6;
             this.buttonGruenH.UseVisualStyleBackColor = true;
-            this.buttonGruenH.Click += new EventHandler(this.buttonGruenH_Click_1);
+            this.buttonGruenH.Click += new EventHandler(this.buttonGruenH_Click);
             // 
             // anzeigenBlau
             // 
@@ -1238,7 +1238,7 @@ namespace EnergyMonitoringApp
         /// <summary>
         /// Shared by the automatic save in setData and the three save buttons.
         /// </summary>
-        private Speichern s1;
+        private Speichern speichern;
 
         private EMCore.Daten daten;
 

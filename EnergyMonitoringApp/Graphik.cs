@@ -73,7 +73,7 @@ namespace EnergyMonitoringApp
 			label2.Text = Language.getString("graphCursorPowerLabel");
 			groupBox1.Text = Language.getString("graphCursorGroupHead");
 			modelUpdatedDelegate += new ModelUpdatedDelegate(this.updateView);
-			((IViewToModel)Program.getModel()).registerProfileView(this);
+			Program.getModel().registerProfileView(this);
             for (i = 0; i < lineItemVisible.Length; i++)
             {
                 lineItemVisible[i] = true;
@@ -109,14 +109,14 @@ namespace EnergyMonitoringApp
 				Profile profile = profileData.ProfileSlots[index].Profiles[profileData.ProfileSlots[index].SelectedProfile];
                 units[index] = profile.Unit;
 			    int firstPartIndex = 0;
-                int currentPartIndixIndex = 0;
+                int partIndicesIndex = 0;
 				for (int i = 0; i < profile.Timestamps.Count; i++)
 				{
                     // && binds tighter than ||. A part closes at index i when i is the next entry
                     // in PartIndices, or at the last timestamp. The closing index belongs to the
                     // part it ends: with PartIndices [2] and 5 timestamps the parts are 0..2 and
                     // 3..4.
-                    if (profile.PartIndices.Count > currentPartIndixIndex && profile.PartIndices[currentPartIndixIndex] == i || i + 1 == profile.Timestamps.Count)
+                    if (profile.PartIndices.Count > partIndicesIndex && profile.PartIndices[partIndicesIndex] == i || i + 1 == profile.Timestamps.Count)
                     {
                         // Values must be at least as long as Timestamps, or GetRange throws.
                         List<double> myValues = profile.Values.GetRange(firstPartIndex, i - firstPartIndex +1);
@@ -128,9 +128,9 @@ namespace EnergyMonitoringApp
                             // Treats the stored seconds as UTC, converts them to local time and
                             // turns them back into seconds since 1970, so the axis shows local
                             // clock time. At UTC+1, a stored 0 becomes 3600.
-                            DateTime batteryStartTime = new DateTime(1970, 1, 1);
-                            batteryStartTime = batteryStartTime.AddSeconds(myTimestamps[j]);
-                            convertedTime = batteryStartTime.ToLocalTime();
+                            DateTime utcTime = new DateTime(1970, 1, 1);
+                            utcTime = utcTime.AddSeconds(myTimestamps[j]);
+                            convertedTime = utcTime.ToLocalTime();
                             myTimestamps[j] = (long)(convertedTime - new DateTime(1970, 1, 1)).TotalSeconds;
                         }
                         
@@ -147,7 +147,7 @@ namespace EnergyMonitoringApp
                         curve.Line.StepType = StepType.RearwardStep;
                         curve.Symbol.IsVisible = true;
                         firstPartIndex = i + 1;
-                        currentPartIndixIndex++;
+                        partIndicesIndex++;
                     }
 				}
 			}
@@ -368,7 +368,7 @@ namespace EnergyMonitoringApp
 			get { return nameKurve3; }
 			set { nameKurve3 = value; }
 		}
-		private void button1_Click_1(object sender, EventArgs e)
+		private void alles_Click(object sender, EventArgs e)
 		{
 			autoScale();
 		}
@@ -458,21 +458,20 @@ namespace EnergyMonitoringApp
 
 			myPane.AxisChange();
 			// An autoscaled start before 1970 is treated as no usable data, and the range falls
-			// back to now through now plus one day. xmax holds the start of that range and xmine
-			// the end.
-			XDate xmin = new XDate();
-			xmin.SetDate(1970, 1, 1);
-			if (myPane.XAxis.Scale.Min < xmin)
+			// back to now through now plus one day.
+			XDate epoch = new XDate();
+			epoch.SetDate(1970, 1, 1);
+			if (myPane.XAxis.Scale.Min < epoch)
 			{
-				XDate xmax = new XDate(DateTime.Now);
-				XDate xmine = new XDate(DateTime.Now.AddDays(1));
+				XDate xmin = new XDate(DateTime.Now);
+				XDate xmax = new XDate(DateTime.Now.AddDays(1));
 
 				myPane.XAxis.Scale.MinAuto = false;
 				myPane.XAxis.Scale.MaxAuto = false;
 				myPane.YAxis.Scale.MinAuto = true;
 				myPane.YAxis.Scale.MaxAuto = true;
-				myPane.XAxis.Scale.Min = xmax;
-				myPane.XAxis.Scale.Max = xmine;
+				myPane.XAxis.Scale.Min = xmin;
+				myPane.XAxis.Scale.Max = xmax;
 
 				myPane.AxisChange();
 			}
@@ -645,30 +644,29 @@ namespace EnergyMonitoringApp
 			{
 				double x, y;
 				pane.ReverseTransform(mousePt, out x, out y);
-				XDate my_x = new XDate(x);
-				double z = my_x;
+				XDate cursorDate = new XDate(x);
+				double cursorX = cursorDate;
 				label4.Text = "";
 				label5.Text = "";
 				label6.Text = "";
                 // Walks CurveList in the same slot order updateView built it, advancing one entry
                 // per part. The cast holds because updateView only adds PointPairLists.
                 int globalLineItemCounter = 0;
-                for (int u = 0; u < lineItemCounts.Length; u++)
+                for (int slot = 0; slot < lineItemCounts.Length; slot++)
                 {
-                    for (int j = 0; j < lineItemCounts[u]; j++)
+                    for (int j = 0; j < lineItemCounts[slot]; j++)
                     {
-                        IPointList ipl = myPane.CurveList[globalLineItemCounter++].Points;
-                        PointPairList pList=(PointPairList) ipl;
+                        PointPairList pList=(PointPairList)myPane.CurveList[globalLineItemCounter++].Points;
                         for (int i = 1; i < pList.Count; i++)
                         {
                             // The value shown is the right-hand point of the interval under the
                             // cursor, matching RearwardStep.
-                            if (z >= pList[i - 1].X && z <= pList[i].X)
+                            if (cursorX >= pList[i - 1].X && cursorX <= pList[i].X)
                             {
                                 double yWert = pList[i].Y;
-                                if (lineItemVisible[u])
+                                if (lineItemVisible[slot])
                                 {
-                                    switch (u)
+                                    switch (slot)
                                     {
                                         case 0:
                                             label4.Text = yWert.ToString(getNumberFormatter(yWert)) + units[0].getString(); ;
@@ -692,8 +690,7 @@ namespace EnergyMonitoringApp
 				// simply keeps its last date.
 				try
 				{
-					DateTime dt = my_x.DateTime.ToLocalTime();
-					label3.Text = my_x.ToString(Language.getString("formatterDate") + " " + Language.getString("formatterTimeSeconds"));
+					label3.Text = cursorDate.ToString(Language.getString("formatterDate") + " " + Language.getString("formatterTimeSeconds"));
 				}
 				catch (Exception)
 				{
@@ -814,7 +811,7 @@ namespace EnergyMonitoringApp
 			p.Y = height - 151 * dpiY / 100;
 			links.Location = p;
 			Size s = new Size();
-			s.Width = width - (int)(250*dpiX/100);
+			s.Width = width - 250*dpiX/100;
 			s.Height = height - 160 * dpiY / 100;
 			zg1.Size = s;
 			p = groupBox1.Location;
@@ -831,11 +828,11 @@ namespace EnergyMonitoringApp
             int globalLineItemCounter = 0;
             // Steps through CurveList in the same slot order updateView used, touching only the
             // parts of the chosen slot.
-            for (int u = 0; u < lineItemCounts.Length; u++)
+            for (int slot = 0; slot < lineItemCounts.Length; slot++)
             {
-                for (int j = 0; j < lineItemCounts[u]; j++)
+                for (int j = 0; j < lineItemCounts[slot]; j++)
                 {
-                    if (graphVisibleIndex == u)
+                    if (graphVisibleIndex == slot)
                     {
                         myPane.CurveList[globalLineItemCounter].IsVisible = visible;
                     }
@@ -907,7 +904,7 @@ namespace EnergyMonitoringApp
 			alles.Size = new Size(48, 48);
 			alles.TabIndex = 1;
 			alles.UseVisualStyleBackColor = true;
-			alles.Click += new EventHandler(button1_Click_1);
+			alles.Click += new EventHandler(alles_Click);
 			// plus
 			plus.BackColor = SystemColors.Control;
 			plus.Location = new Point(165, 536);

@@ -73,7 +73,7 @@ namespace EnergyMonitoringApp
             this.radioRot1.TabIndex = 1;
             this.radioRot1.TabStop = true;
             this.radioRot1.UseVisualStyleBackColor = false;
-            this.radioRot1.CheckedChanged += new System.EventHandler(this.radioRot2_CheckedChanged);
+            this.radioRot1.CheckedChanged += new System.EventHandler(this.radioRot1_CheckedChanged);
             // 
             // radioGruen1
             // 
@@ -85,7 +85,7 @@ namespace EnergyMonitoringApp
             this.radioGruen1.TabIndex = 2;
             this.radioGruen1.TabStop = true;
             this.radioGruen1.UseVisualStyleBackColor = false;
-            this.radioGruen1.CheckedChanged += new System.EventHandler(this.radioGruen3_CheckedChanged);
+            this.radioGruen1.CheckedChanged += new System.EventHandler(this.radioGruen1_CheckedChanged);
             // 
             // radioBlau2
             // 
@@ -109,7 +109,7 @@ namespace EnergyMonitoringApp
             this.radioRot2.TabIndex = 4;
             this.radioRot2.TabStop = true;
             this.radioRot2.UseVisualStyleBackColor = false;
-            this.radioRot2.CheckedChanged += new System.EventHandler(this.radioRot2_CheckedChanged_1);
+            this.radioRot2.CheckedChanged += new System.EventHandler(this.radioRot2_CheckedChanged);
             // 
             // radioGruen2
             // 

@@ -30,12 +30,10 @@ namespace EnergyMonitoringApp
             InitializeComponent();
             db = new Database();
             loeschen.Text = Language.getString("databaseButtonErase");
-            IViewToModel vtm = (IViewToModel)Program.getModel();
         }
 
         private void DatenbankOptions_Load(object sender, EventArgs e)
         {
-            IViewToModel vtm = (IViewToModel)Program.getModel();
         }
         /// <summary>
         /// Clearing the list resets the selection to -1. The selection handler ignores that, so the
@@ -117,14 +115,14 @@ namespace EnergyMonitoringApp
                     // The delete button stays disabled until a new list selection enables it
                     // again.
                     loeschen.Enabled = false;
-                    IViewToModel ivm = (IViewToModel)Program.getModel();
+                    IViewToModel ivm = Program.getModel();
                     ivm.databaseDeleteProfile(dbName);
 
                     List<string> dbItems = null;
-                    string db = ivm.databaseProfileList(out dbItems); 
+                    string error = ivm.databaseProfileList(out dbItems); 
                     // The list is refreshed only when the query returns an empty message.
                     // Otherwise the old entries remain shown.
-                    if (db == "")
+                    if (error == "")
                     {
                         setDBInhalt(dbItems);
                     }

@@ -138,7 +138,7 @@ namespace EnergyMonitoringApp
             this.ShowIcon = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ProfilHinzufuegen_FormClosing);
-            this.Load += new System.EventHandler(this.ProfilHimzufügen_Load);
+            this.Load += new System.EventHandler(this.ProfilHinzufuegen_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 

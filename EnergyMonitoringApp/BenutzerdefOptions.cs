@@ -165,13 +165,13 @@ namespace EnergyMonitoringApp
             checkRadioButtons();
         }
 
-        private void radioRot2_CheckedChanged(object sender, EventArgs e)
+        private void radioRot1_CheckedChanged(object sender, EventArgs e)
         {
             lg1 = 1;
             checkRadioButtons();
         }
 
-        private void radioGruen3_CheckedChanged(object sender, EventArgs e)
+        private void radioGruen1_CheckedChanged(object sender, EventArgs e)
         {
             lg1 = 2;
             checkRadioButtons();
@@ -306,7 +306,7 @@ namespace EnergyMonitoringApp
             checkRadioButtons();
         }
 
-        private void radioRot2_CheckedChanged_1(object sender, EventArgs e)
+        private void radioRot2_CheckedChanged(object sender, EventArgs e)
         {
             lg2 = 1;
             checkRadioButtons();
@@ -320,18 +320,18 @@ namespace EnergyMonitoringApp
 
         private void dateTimePicker1_ValueChanged(object sender, EventArgs e)
         {
-            int x = (int)(dateTimePicker1.Value - new DateTime(1970,1,1,0,0,0)).TotalSeconds;
+            int seconds = (int)(dateTimePicker1.Value - new DateTime(1970,1,1,0,0,0)).TotalSeconds;
             // Keeps start at or before end. If the start reaches or passes the end, the end is
             // moved onto the start. For example, start 10:00 with end 09:00 gives both 10:00.
             // While ts2 is still 0, any start after 1970 also moves the end picker.
-            if (x < ts2)
+            if (seconds < ts2)
             {
-                ts1 = x;
+                ts1 = seconds;
             }
             else
             {
-                ts1 = x;
-                ts2 = x;
+                ts1 = seconds;
+                ts2 = seconds;
                 dateTimePicker2.Value = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(ts2);
             }
             // Writing the value back drops sub-second parts. Assigning Value raises ValueChanged
@@ -341,16 +341,16 @@ namespace EnergyMonitoringApp
 
         private void dateTimePicker2_ValueChanged(object sender, EventArgs e)
         {
-            int x = (int)(dateTimePicker2.Value - new DateTime(1970, 1, 1, 0, 0, 0)).TotalSeconds;
+            int seconds = (int)(dateTimePicker2.Value - new DateTime(1970, 1, 1, 0, 0, 0)).TotalSeconds;
             // Equal times fall into the else branch, which sets both bounds to that time.
-            if (x > ts1)
+            if (seconds > ts1)
             {
-                ts2 = x;
+                ts2 = seconds;
             }
             else
             {
-                ts1 = x;
-                ts2 = x;
+                ts1 = seconds;
+                ts2 = seconds;
                 dateTimePicker1.Value = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(ts1);
             }
             dateTimePicker2.Value = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(ts2);

@@ -72,7 +72,7 @@ namespace EnergyMonitoringApp
             set { zg1 = value; }
         }
 
-        private void UserControl1_Load(object sender, EventArgs e)
+        private void Saeulendiagramm_Load(object sender, EventArgs e)
         {
 
         }
@@ -157,8 +157,7 @@ namespace EnergyMonitoringApp
             myPane.XAxis.Type = AxisType.Date;
 
             // The chart background runs from white to light yellow at a 45 degree angle.
-            Fill fill = new Fill(Color.White, Color.FromArgb(255, 255, 166), 45.0F);
-            myPane.Chart.Fill = fill;
+            myPane.Chart.Fill = new Fill(Color.White, Color.FromArgb(255, 255, 166), 45.0F);
             zgc.AxisChange();
             // This must run after AxisChange, which computes the automatic scale. Raising the
             // maximum by one major step leaves room above the tallest bar.

@@ -51,7 +51,7 @@ namespace EnergyMonitoringApp
             this.Controls.Add(this.zg1);
             this.Name = "Saeulendiagramm";
             this.Size = new System.Drawing.Size(796, 589);
-            this.Load += new System.EventHandler(this.UserControl1_Load);
+            this.Load += new System.EventHandler(this.Saeulendiagramm_Load);
             this.ResumeLayout(false);
 
         }
